@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ActiveOject : MonoBehaviour
+{
+    public void OnAvtived()
+    {
+    }
+}

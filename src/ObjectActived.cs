@@ -1,0 +1,74 @@
+using UnityEngine;
+
+public class ObjectActived : MonoBehaviour
+{
+    bool isActive;
+    bool isPlay;
+    public float delayTime = 0.01f;
+    public void Start()
+    {
+
+    }
+
+    public void ActiveOn()
+    {
+        isPlay = true;
+        isActive = true;
+    }
+
+    public void ActiveOff()
+    {
+        isPlay = true;
+        isActive = false;
+    }
+
+    void Update()
+    {
+        if(!isPlay)
+        {
+            return;
+        }
+
+        if(delayTime>0)
+        {
+            delayTime -= Time.deltaTime;
+            if(delayTime<=0)
+            { 
+                var tween = gameObject.GetComponent<TweenPosition>();
+                if (tween != null)
+                {
+                    tween.enabled = true;
+                    tween.Play(isActive);
+                }
+                var tween_2 = gameObject.GetComponent <TweenScale>( );
+                if( tween_2 != null)
+                {
+                    tween_2.enabled = true;
+                    tween_2.Play(isActive);
+                }
+                var tween_sequnce = gameObject.GetComponent<Sequence_Animated>();
+                if (tween_sequnce != null)
+                {
+                    tween_sequnce.enabled = true;
+                }
+
+                if(gameObject.GetComponent<UITexture>( )!=null)
+                {
+                    gameObject.GetComponent<UITexture>().enabled = isActive;
+                }
+
+            }
+        }
+    }
+
+    public void ObecjtActiveOn()
+    {
+        this.gameObject.SetActive(true);
+    }
+
+    public void ObecjtActiveOff()
+    {
+        this.gameObject.SetActive(false);
+    }
+
+}
