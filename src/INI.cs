@@ -10,6 +10,15 @@ public static class INI
         GamePlaying,
         Ads,
         Pause,
+        StageIn,
+    }
+
+    /// <summary>
+    /// Effect sound indices for SoundManager.PlayFx.
+    /// </summary>
+    public static class FxSoundType
+    {
+        public const int Down = 1, Storm = 9, Move = 10, Time = 16, Finish = 17, Gold = 18, restart = 19;
     }
 
     /// <summary>

@@ -218,6 +218,10 @@ public class LobbyScene : MonoBehaviour
 					dollSprite.height = 80;
 					UIToggle toggle = roomDoll.GetComponent<UIToggle>();
 					toggle.onChange.Add(new EventDelegate(GameObject.Find("RoomTab").GetComponent<UI_ToggleHandler>(), "OnChangeToggle"));
+					roomDoll.transform.Find("Img_Event").GetComponent<UIButton>().onClick = Utillity.getEvent(this, new string[1]
+					{
+						"PresentDoll"
+					}, roomDoll);
 					// Only the first entry starts checked, so exactly one toggle is active when
 					// the room tab opens.
 					if (dollIndex == 0)
@@ -382,7 +386,7 @@ public class LobbyScene : MonoBehaviour
 			return;
 		}
 		_isStart = true;
-		MainSystem.gameState = INI.GameState.Wait;
+		MainSystem.gameState = INI.GameState.StageIn;
 		SceneLoad.getInstance.Load("03.GameScene", LoadSceneMode.Single);
 		SoundManager.getInstance.PlayFx(4);
 	}

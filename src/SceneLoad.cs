@@ -31,7 +31,7 @@ public class SceneLoad : MonoBehaviour
         }
     }
 
-    public void Load(string sceneName, LoadSceneMode sceneMode)
+    public void Load(string sceneName, LoadSceneMode sceneMode = LoadSceneMode.Single)
     {
         _prevScene = _curScene;
         _curScene = sceneName;

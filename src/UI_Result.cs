@@ -4,7 +4,7 @@ public class UI_Result : MonoBehaviour
 {
     public static bool _isContinuity;
 
-	public void Result(bool isSuccess, bool isMidway)
+	public void Result(bool isSuccess, bool isMidway = false)
     {
         UISprite _titleImg = GetComponentInChildren<UISprite>();
 

@@ -327,7 +327,7 @@ public class Utillity
                 // A repeated doll ID in the file makes Add throw.
                 dollCount.Add(id, int.Parse(words[idx++]));
                 dollTotalCount.Add(id, int.Parse(words[idx++]));
-                if(words.Length < 3)
+                if(words.Length < 4)
                 {
                     dicPresent.Add(id, false);
                     isResave = true;
@@ -475,10 +475,10 @@ public class Utillity
 
         MainSystem.myLanguage = int.Parse(OptionKeyMap["Option_Language"]);
         
-        MainSystem.bgmOn = bool.Parse(OptionKeyMap["Option_BGM"]);
+        SoundManager.getInstance.setAudio("BGM", bool.Parse(OptionKeyMap["Option_BGM"]));
         SoundManager.getInstance.setVolume("BGM", float.Parse(OptionKeyMap["Option_BGMValue"]));
 
-        MainSystem.fxOn = bool.Parse(OptionKeyMap["Option_Fx"]);
+        SoundManager.getInstance.setAudio("Fx", bool.Parse(OptionKeyMap["Option_Fx"]));
 		SoundManager.getInstance.setVolume("Fx", float.Parse(OptionKeyMap["Option_FxValue"]));
     }
 
