@@ -28,6 +28,7 @@ public abstract class GameTest : IDisposable
         UI_Result._isContinuity = false;
         foreach (string field in new[] { "storeController", "extensionProvider" })
             typeof(IABManager).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(UnityEngine.Purchasing.UnityPurchasing).GetField("nextPaid", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         Scenes.Install();
     }
 
