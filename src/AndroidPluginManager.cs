@@ -423,8 +423,7 @@ public class AndroidPluginManager : MonoBehaviour
 			CallHttpConnection_procmsg(ProcmsgMap("Coin", MainSystem.account.craneCoin.ToString(), (MainSystem.account.craneCoin + Int32.Parse(itemcnt)).ToString(), itemcnt, reqcode, "3", "", "", ""));
 			break;
 		case "2": //훈장
-			// Item 2 sends craneCoin as the medal base values.
-			CallHttpConnection_procmsg(ProcmsgMap("Medal", MainSystem.account.craneCoin.ToString(), (MainSystem.account.craneCoin + Int32.Parse(itemcnt)).ToString(), itemcnt, reqcode, "3", "", "", ""));
+			CallHttpConnection_procmsg(ProcmsgMap("Medal", MainSystem.account.craneMedal.ToString(), (MainSystem.account.craneMedal + Int32.Parse(itemcnt)).ToString(), itemcnt, reqcode, "3", "", "", ""));
 			break;
 		}
 

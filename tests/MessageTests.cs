@@ -38,14 +38,13 @@ public class MessageTests : GameTest
     [Fact]
     public void ListedMessagesAreProcessedOneByOneUntilNoneFollows()
     {
-        Seed(a => a.craneCoin = 7);
+        Seed(a => { a.craneCoin = 7; a.craneMedal = 2; });
         Boot();
         Plugin("receiveListmsg", "r1:1_5,r2:2_3");
         Assert.Equal("{\"keyname\":\"Coin\",\"oldval\":\"7\",\"newval\":\"12\",\"change\":\"5\",\"reqcode\":\"r1\",\"calcid\":\"3\",\"arg1\":\"\",\"arg2\":\"\",\"arg3\":\"\"}", LastHttp("procmsg"));
         Assert.Equal(1, Http("listmsg"));
         Plugin("receiveListmsg", "r2:2_3,");
-        Assert.StartsWith("{\"keyname\":\"Medal\",", LastHttp("procmsg"));
-        Assert.Contains("\"change\":\"3\",\"reqcode\":\"r2\"", LastHttp("procmsg"));
+        Assert.StartsWith("{\"keyname\":\"Medal\",\"oldval\":\"2\",\"newval\":\"5\",\"change\":\"3\",\"reqcode\":\"r2\"", LastHttp("procmsg"));
         Assert.Equal((2, 1), (Http("procmsg"), Http("listmsg")));
     }
 
