@@ -633,7 +633,7 @@ public class LobbyScene : MonoBehaviour
 			int belowMillion = (int)((float)cranePoint % Mathf.Pow(1000f, 2f));
 			int thousands = (belowMillion - ones) / 1000;
 			thousandsText = thousands.ToString();
-			if (digits > 6)
+			if (digits > 5)
 			{
 				groupCount = 2;
 				thousandsText = thousands.ToString("D3");
