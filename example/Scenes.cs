@@ -19,7 +19,7 @@ public static class Scenes
     {
         switch (scene)
         {
-            case "00.LogoScene": EngineHost.Build("LogoScene", ":LogoScene"); break;
+            case "00.LogoScene": EngineHost.Build("LogoScene", ":LogoScene"); EngineHost.Build("KPOpenNotice", ":KPOpenNotice"); break;
             case "01.OpeningScene": EngineHost.Build("OpeningScene", ":OpeningScene"); break;
             case "02.LobbyScene": BuildLobby(); break;
             case "03.GameScene": BuildGame(); break;

@@ -171,8 +171,8 @@ public class LobbyTests : GameTest
     [Fact]
     public void OpeningNoticeIsCalledOnceAfterThePluginLoginAndTheComponentGoes()
     {
-        GameObject holder = EngineHost.Build("Notice", ":KPOpenNotice");
         BootNamed();
+        GameObject holder = Find("KPOpenNotice");
         EngineHost.Run(1f);
         Assert.Equal(0, Calls("GarriLixOpenNotice"));
         Click("StartBtn");
