@@ -139,7 +139,7 @@ public static class Scenes
     {
         GameObject ui = EngineHost.Build("UI Root", ":UIRoot", "Camera:Camera", "Controller/Control/up:UISprite", "Controller/Control/down:UISprite",
             "Controller/Control/left:UISprite", "Controller/Control/right:UISprite",
-            "Controller/Skill_Storm:UIButton", "Controller/Skill_Move:UIButton", "Controller/Skill_Move_hor:UIButton",
+            "Controller/Down:UIButton", "Controller/Skill_Storm:UIButton", "Controller/Skill_Move:UIButton", "Controller/Skill_Move_hor:UIButton",
             "Info/TimeAttack:UIProgressBar", "Info/Goal:UIProgressBar", "Info/Goal/Label:UILabel", "Info/Coin/Label:UILabel",
             "Info/GetDollPos:UIGrid,UI_GetDoll", "Etc/GameEnd:UIButton", "Etc/Help:UIButton", "Etc/Medal:UISprite", "Camera_Line:UISprite");
         EngineHost.Build("Crane", "Sphere", "Ver", "Hor", "Line:Animator", "Line/Bone001:CraneCol,Rigidbody,BoxCollider", "Line/Bone001/Camera:Camera");
@@ -148,6 +148,7 @@ public static class Scenes
             EngineHost.Add(drop, "Pos" + i).transform.Find("Pos" + i).localPosition = new Vector3(-3f + i, 12f, (i % 3) - 1f);
         EngineHost.Build("BG", "BackGrounds/StartWall", "Dolls", "Items");
         EngineHost.Build("Exit", ":BoxCollider,ExitCheck");
-        ui.transform.Find("Controller/Control").gameObject.AddComponent<ControlBtn>();
+        ControlBtn control = ui.transform.Find("Controller/Control").gameObject.AddComponent<ControlBtn>();
+        ui.transform.Find("Controller/Down").GetComponent<UIButton>().onClick.Add(new EventDelegate(control, "DownBtn"));
     }
 }
