@@ -227,4 +227,22 @@ public class CraneTests : GameTest
             Assert.True(Spent() > spent);
         }
     }
+
+    [Fact]
+    public void TheClawCountsOnlyDollsAndHoldsWhileOneStays()
+    {
+        Play();
+        CraneCol claw = Find("Crane/Line/Bone001").GetComponent<CraneCol>();
+        GameObject gold = UnityEngine.Object.Instantiate(Resources.Load("GamePrefabs/Item/GoldItem")) as GameObject;
+        Touch("Crane/Line/Bone001", "OnTriggerEnter", gold);
+        Assert.False(claw.isEnter());
+        Touch("Crane/Line/Bone001", "OnTriggerEnter", Doll(0));
+        Touch("Crane/Line/Bone001", "OnTriggerEnter", Doll(1));
+        Touch("Crane/Line/Bone001", "OnTriggerExit", Doll(0));
+        Assert.True(claw.isEnter());
+        Touch("Crane/Line/Bone001", "OnTriggerExit", Doll(1));
+        Touch("Crane/Line/Bone001", "OnTriggerExit", Doll(1));
+        Touch("Crane/Line/Bone001", "OnTriggerEnter", Doll(2));
+        Assert.True(claw.isEnter());
+    }
 }
