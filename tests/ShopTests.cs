@@ -70,14 +70,20 @@ public class ShopTests : GameTest
         Assert.Equal(20, MainSystem.account.craneCoin);
     }
 
-    [Fact]
-    public void MedalTransferDeductsDollsSendsMedalUpdateAndCloses()
+    /// <summary>Opens the medal transfer and picks room doll 100, of which the player holds the given count.</summary>
+    void PickInTransMedal(int held)
     {
-        Room(a => { a.dollCount[0] = 1; a.dollCount[100] = 4; });
+        Room(a => { a.dollCount[0] = 1; a.dollCount[100] = held; });
         Click("TransMedal");
         EngineHost.Run(0.5f);
         Find("RoomDoll_100").GetComponent<UIToggle>().value = true;
         EngineHost.Run(0.6f);
+    }
+
+    [Fact]
+    public void MedalTransferDeductsDollsSendsMedalUpdateAndCloses()
+    {
+        PickInTransMedal(4);
         Assert.Equal("4/3", Text("ShowDolls/remain_doll"));
         Click("TransMedal(Clone)/Images/btn_yes");
         Assert.Equal(1, MainSystem.account.dollCount[100]);
@@ -94,11 +100,7 @@ public class ShopTests : GameTest
     [Fact]
     public void MedalTransferWithTooFewDollsOpensNotConfirmedWhoseExitCloses()
     {
-        Room(a => { a.dollCount[0] = 1; a.dollCount[100] = 2; });
-        Click("TransMedal");
-        EngineHost.Run(0.5f);
-        Find("RoomDoll_100").GetComponent<UIToggle>().value = true;
-        EngineHost.Run(0.6f);
+        PickInTransMedal(2);
         Assert.Equal("2/3", Text("ShowDolls/remain_doll"));
         int calls = EngineHost.androidCalls.Count;
         Click("TransMedal(Clone)/Images/btn_yes");
