@@ -23,15 +23,7 @@ public abstract class UITweener : MonoBehaviour
         enabled = true;
     }
 
-    public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }
-
-    public void ResetToBeginning()
-    {
-        tweenFactor = mForward ? 0f : 1f;
-        mDelayPending = true;
-        OnUpdate(Sample(tweenFactor), false);
-    }
 
     float Sample(float f) { return animationCurve != null ? animationCurve.Evaluate(f) : f; }
 

@@ -70,7 +70,6 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -14,7 +14,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum KeyCode { None, Escape, Return, Space }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -30,7 +30,7 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { WindowsEditor, OSXPlayer, IPhonePlayer, Android }
-    public enum SystemLanguage { English, Korean, ChineseTraditional }
+    public enum SystemLanguage { ChineseTraditional }
 
     public static class Application
     {
@@ -78,7 +78,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public void SetTexture(string name, Texture value) { textures[name] = value; }
-        public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
     }
 
     /// <summary>Assets by path: prefabs the host registered, else the files under Resources/.</summary>
@@ -177,7 +176,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
     }
 
     public class BoxCollider : Collider { }
@@ -205,7 +203,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, MiddleCenter }
+    public enum TextAnchor { UpperLeft }
 
     public class GUIStyleState
     {
