@@ -32,15 +32,11 @@ public class EventDelegate
             parameters[i] = new Parameter { expectedType = ps[i].ParameterType };
     }
 
-    // Most-derived declaration first, so a method hidden with `new` wins over the base one.
+    // The engine's message lookup: most-derived declaration first, so a method hidden with `new` wins.
     MethodInfo FindMethod()
     {
         if ((object)target == null || string.IsNullOrEmpty(methodName)) return null;
-        const BindingFlags flags = BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-            foreach (MethodInfo m in t.GetMethods(flags))
-                if (m.Name == methodName) return m;
-        return null;
+        return MonoBehaviour.FindMethod(target.GetType(), methodName);
     }
 
     public void Execute()
