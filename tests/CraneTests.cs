@@ -220,7 +220,7 @@ public class CraneTests : GameTest
             EngineHost.Run(1f);
             Assert.Equal(spent, Spent());
             if (enter) Click("TipPopup(Clone)/Images/Enter");
-            else { EngineHost.PressKey(KeyCode.Escape); EngineHost.Frame(); }
+            else Back();
             Assert.Equal(INI.GameState.GamePlaying, MainSystem.gameState);
             EngineHost.Run(0.5f);
             Assert.Null(Find("TipPopup(Clone)"));

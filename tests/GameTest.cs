@@ -66,6 +66,8 @@ public abstract class GameTest : IDisposable
     protected static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
     protected static int Calls(string method) { return EngineHost.androidCalls.Count(c => c.Contains("." + method + "(")); }
     protected static bool Sent(string fragment) { return EngineHost.androidCalls.Any(c => c.Contains(fragment)); }
+    protected static int Http(string kind) { return EngineHost.androidCalls.Count(c => c.Contains("httpConnection(" + kind + ",")); }
+    protected static void Back() { EngineHost.PressKey(KeyCode.Escape); EngineHost.Frame(); }
 
     /// <summary>What the sound manager played: BGM (0) or effects (1).</summary>
     protected static string[] Played(int source)

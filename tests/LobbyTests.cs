@@ -9,8 +9,6 @@ public class LobbyTests : GameTest
 
     static Transform Under(string path) { return Find(path.Split('/')[0]).transform.Find(path.Substring(path.IndexOf('/') + 1)); }
     static string Ui(int id) { return Table_UI.getInstance.Text(id); }
-    static int Logins() { return EngineHost.androidCalls.Count(c => c.Contains("httpConnection(login,")); }
-    static void Back() { EngineHost.PressKey(KeyCode.Escape); EngineHost.Frame(); }
 
     void BootNamed()
     {
@@ -29,7 +27,7 @@ public class LobbyTests : GameTest
         Assert.Null(Find("StageSelect(Clone)"));
         Click("StartBtn");
         Click("StartBtn");
-        Assert.Equal(new[] { 1, 1, 1 }, new[] { Logins(), Calls("GarriLixLogin"), Calls("GarriLixTips") });
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { Http("login"), Calls("GarriLixLogin"), Calls("GarriLixTips") });
         Assert.Equal(Ui(5), Text(Select + "GameTab/Label"));
         Assert.Equal(Ui(6), Text(Select + "RoomTab/Label"));
         for (int i = 0; i < 16; i++)
@@ -97,7 +95,7 @@ public class LobbyTests : GameTest
         Assert.Equal("Ann", MainSystem.account.userNick);
         Assert.Null(Find("SetNickname(Clone)"));
         Assert.NotNull(Find("StageSelect(Clone)"));
-        Assert.Equal(1, Logins());
+        Assert.Equal(1, Http("login"));
     }
 
     [Fact]

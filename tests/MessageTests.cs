@@ -6,7 +6,6 @@ using Xunit;
 public class MessageTests : GameTest
 {
     static void Plugin(string method, string arg) { Find("AndroidPluginManager").SendMessage(method, arg); }
-    static int Http(string kind) { return EngineHost.androidCalls.Count(c => c.Contains("httpConnection(" + kind + ",")); }
     static string LastHttp(string kind) { return EngineHost.androidCalls.Last(c => c.Contains("httpConnection(" + kind + ",")).Split(", ")[2].TrimEnd(')'); }
     string AccountRow() { return File.ReadAllLines(Path.Combine(data, "AccountFile.csv"))[2]; }
 
