@@ -38,7 +38,7 @@ public static class Scenes
     {
         // Common
         EngineHost.Prefab("GamePrefabs/UI/Common/BackBtn", "Images/Exit:UIButton", "Images/Enter:UIButton", "Images/window/Label:UILabel");
-        EngineHost.Prefab("GamePrefabs/UI/Common/UI_Fade", ":UISprite,TweenAlpha");
+        EngineHost.Prefab("GamePrefabs/UI/Common/UI_Fade", ":UISprite,TweenAlpha").GetComponent<TweenAlpha>().from = 0f;
         var clips = new AudioClip[SoundCount];
         for (int i = 0; i < clips.Length; i++) clips[i] = AudioClip.Create("Sound_" + i, 1, 1, 44100, false);
         EngineHost.Prefab("GamePrefabs/Manager_Sounds", ":SoundManager").GetComponent<SoundManager>()._sounds = clips;
@@ -56,13 +56,14 @@ public static class Scenes
         EngineHost.Prefab("GamePrefabs/UI/Game/Ending", ":UI_Opening", "Panel/Skip:UIButton");
 
         // Lobby
-        EngineHost.Prefab("GamePrefabs/UI/Lobby/StageSelect", "AdUI/label", "AdUI/BG",
+        GameObject select = EngineHost.Prefab("GamePrefabs/UI/Lobby/StageSelect", "AdUI/label", "AdUI/BG",
             "GameTab:UIButton,UISprite", "GameTab/Label:UILabel", "GameTab/Windows/Stages/SelectImg", "GameTab/Windows/Stages/Grid",
             "GameTab/Windows/Info:UIButton", "GameTab/Windows/Info/Label:UILabel",
             "GameTab/Windows/HorImages/left:UISprite,UIButton", "GameTab/Windows/HorImages/right:UISprite,UIButton", "GameTab/Windows/TabPosition",
             "RoomTab:UIButton,UISprite,UI_ToggleHandler", "RoomTab/Label:UILabel", "RoomTab/Windows/Dolls/Scroll View",
             "CoinShop:UIButton", "synthEvent:UIButton", "dailyCheck:UIButton", "Ranking:UIButton", "Reward:UIButton",
             "Option:UIButton", "GameEnd:UIButton", "Bg/Sprite:UISprite");
+        foreach (string part in new[] { "AdUI/label", "AdUI/BG" }) select.transform.Find(part).gameObject.SetActive(false);
         GameObject nick = EngineHost.Prefab("GamePrefabs/UI/Lobby/SetNickname", ":UI_InputManager",
             "Images/ok_main:UIButton", "Images/Input:UIInput,BoxCollider", "Images/Input/Label:UILabel",
             "Check/yes:UIButton", "Check/no:UIButton", "Check/text:UILabel", "Already_have/ok_have:UIButton", "No_type/ok_type:UIButton");
@@ -81,8 +82,9 @@ public static class Scenes
         var shop = new List<string> { ":UI_CoinshopPopUp", "Images/Exit:UIButton", "Images/Coupon:UIButton" };
         for (int i = 0; i < 4; i++) shop.Add("Images/INAPP_" + i + ":UIButton");
         EngineHost.Prefab("GamePrefabs/UI/Lobby/CoinShop", shop.ToArray());
-        EngineHost.Prefab("GamePrefabs/UI/Game/PaymentPopup", ":IPopupBasic", "Images/Prev/Label:UILabel", "Images/Prev/Enter:UIButton",
+        GameObject payment = EngineHost.Prefab("GamePrefabs/UI/Game/PaymentPopup", ":IPopupBasic", "Images/Prev/Label:UILabel", "Images/Prev/Enter:UIButton",
             "Images/After/Label:UILabel", "Images/After/Exit:UIButton");
+        payment.transform.Find("Images/After/Exit").GetComponent<UIButton>().onClick.Add(new EventDelegate(payment.GetComponent<IPopupBasic>(), "Close"));
         EngineHost.Prefab("GamePrefabs/UI/Lobby/PresentPopup", ":UI_PresentPopup", "Images/Label:UILabel", "Images/Enter:UIButton");
         EngineHost.Prefab("GamePrefabs/UI/Lobby/ClearPopup", ":UI_ClearPopup", "Images/Label:UILabel", "Images/Enter:UIButton");
         EngineHost.Prefab("GamePrefabs/UI/Lobby/synthEvent", ":EventManager", "Images/Exit:UIButton",

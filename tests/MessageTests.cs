@@ -65,7 +65,7 @@ public class MessageTests : GameTest
         Boot();
         Click("StartBtn");
         Transform wall = Find("StageSelect(Clone)/AdUI").transform;
-        foreach (string part in new[] { "label", "BG" }) wall.Find(part).gameObject.SetActive(false);
+        Assert.False(wall.Find("label").gameObject.activeSelf || wall.Find("BG").gameObject.activeSelf);
         Plugin("AdsComplete", "3_4_x");
         Assert.Equal("{\"keyname\":\"RewardAd\",\"oldval\":\"3\",\"newval\":\"4\",\"change\":\"1\",\"calcid\":\"2\",\"arg1\":\"x\",\"arg2\":\"\",\"arg3\":\"\"}", LastHttp("update"));
         Assert.True(wall.Find("label").gameObject.activeSelf && wall.Find("BG").gameObject.activeSelf);

@@ -36,6 +36,9 @@ public class ShopTests : GameTest
         Assert.Equal(Table_UI.getInstance.Text(first.nameID) + "\n" + Table_UI.getInstance.Text(PopUpKey.Question), Text("PaymentPopup(Clone)/Images/Prev/Label"));
         Click("PaymentPopup(Clone)/Images/Prev/Enter");
         Assert.Equal(Table_UI.getInstance.Text(PopUpKey.Error), Text("PaymentPopup(Clone)/Images/After/Label"));
+        Click("PaymentPopup(Clone)/Images/After/Exit");
+        EngineHost.Run(0.5f);
+        Assert.Null(Find("PaymentPopup(Clone)"));
         Assert.Equal(5, MainSystem.account.craneCoin);
         Assert.Equal(0, Calls("ParsingReciept"));
 
