@@ -599,7 +599,7 @@ public class LobbyScene : MonoBehaviour
 		// power of ten that fits.
 		for (int i = 1; i < 16; i++)
 		{
-			if (cranePoint / Mathf.Pow(10f, (float)i) < 10f)
+			if (cranePoint / (int)Mathf.Pow(10f, (float)i) < 10)
 			{
 				digits = i;
 				break;
@@ -607,9 +607,7 @@ public class LobbyScene : MonoBehaviour
 		}
 		string result = "";
 		int groupCount = 0;
-		// The arithmetic goes through float, which holds integers exactly only up to 16777216, so
-		// larger totals can lose low digits.
-		int ones = (int)((float)cranePoint % Mathf.Pow(1000f, 1f));
+		int ones = cranePoint % (int)Mathf.Pow(1000f, 1f);
 		string onesText = "";
 		// A non-zero total that ends in three zeros shows "000" here, though the digits branch
 		// below replaces it for totals of 100 or more.
@@ -630,20 +628,21 @@ public class LobbyScene : MonoBehaviour
 			// Once a higher group exists, the lower groups are zero-padded, e.g. 1005 shows
 			// "1,005".
 			onesText = ones.ToString("D3");
-			int belowMillion = (int)((float)cranePoint % Mathf.Pow(1000f, 2f));
+			int belowMillion = cranePoint % (int)Mathf.Pow(1000f, 2f);
 			int thousands = (belowMillion - ones) / 1000;
 			thousandsText = thousands.ToString();
 			if (digits > 5)
 			{
 				groupCount = 2;
 				thousandsText = thousands.ToString("D3");
-				int belowBillion = (int)((float)cranePoint % Mathf.Pow(1000f, 3f));
+				int belowBillion = cranePoint % (int)Mathf.Pow(1000f, 3f);
 				int millions = (belowBillion - belowMillion) / 1000000;
 				millionsText = millions.ToString();
-				if (digits > 10)
+				if (digits > 8)
 				{
 					groupCount = 3;
-					billionsText = ((belowBillion - belowBillion) / 1000000000).ToString();
+					millionsText = millions.ToString("D3");
+					billionsText = ((cranePoint - belowBillion) / 1000000000).ToString();
 				}
 			}
 		}

@@ -12,7 +12,7 @@ public class LobbyTests : GameTest
 
     void BootNamed()
     {
-        Seed(a => { a.userNick = "Ann"; a.curOpen = 5; a.dollCount[0] = 2; a.dollCount[200] = 1; a.craneMedal = 3; a.cranePoint = 1234567; });
+        Seed(a => { a.userNick = "Ann"; a.curOpen = 5; a.dollCount[0] = 2; a.dollCount[200] = 1; a.craneMedal = 3; a.cranePoint = 2147483647; });
         Boot();
     }
 
@@ -23,7 +23,7 @@ public class LobbyTests : GameTest
         Assert.Equal("UI_IMG_TITLE_TW", Find("UI Root/bg/Title").GetComponent<UISprite>().spriteName);
         Assert.Equal(Ui(0), Text("UI Root/StartBtn/Label"));
         Assert.Equal("X 3", Text("UI Root/medal_count"));
-        Assert.Equal("1,234,567", Text("UI Root/Point"));
+        Assert.Equal("2,147,483,647", Text("UI Root/Point"));
         Assert.Null(Find("StageSelect(Clone)"));
         Click("StartBtn");
         Click("StartBtn");
