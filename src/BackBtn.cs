@@ -49,6 +49,7 @@ public class BackBtn : MonoBehaviour, IUIBasic
     public void Clear()
     {
         _myStack.Clear();
+        _myDic.Clear();
     }
 
     public void Open(GameObject uiStack, GameObject msgObj = null)

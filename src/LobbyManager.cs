@@ -47,6 +47,7 @@ public class LobbyManager : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
+		_instance = this;
 		// *씬과 연결
 		lb_scene = GetComponent<LobbyScene>();
 

@@ -5,6 +5,7 @@ public class ObjectActived : MonoBehaviour
     bool isActive;
     bool isPlay;
     public float delayTime = 0.01f;
+    float _delayLeft;
     public void Start()
     {
 
@@ -14,12 +15,14 @@ public class ObjectActived : MonoBehaviour
     {
         isPlay = true;
         isActive = true;
+        _delayLeft = delayTime;
     }
 
     public void ActiveOff()
     {
         isPlay = true;
         isActive = false;
+        _delayLeft = delayTime;
     }
 
     void Update()
@@ -29,10 +32,10 @@ public class ObjectActived : MonoBehaviour
             return;
         }
 
-        if(delayTime>0)
+        if(_delayLeft>0)
         {
-            delayTime -= Time.deltaTime;
-            if(delayTime<=0)
+            _delayLeft -= Time.deltaTime;
+            if(_delayLeft<=0)
             { 
                 var tween = gameObject.GetComponent<TweenPosition>();
                 if (tween != null)

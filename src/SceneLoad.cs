@@ -70,6 +70,7 @@ public class SceneLoad : MonoBehaviour
                 _curSceneMode = _nextSceneMode;
                 _nextScene = null;
                 StartCoroutine("LoadingScene");
+                yield break;
             }
             _isLoading = false;
             if (_curScene == "02.LobbyScene" && _prevScene == "03.GameScene")

@@ -51,6 +51,12 @@ public class ComponentTests : GameTest
         Assert.True(move.enabled && scale.enabled && tex.enabled);
         EngineHost.Run(1.5f);
         Assert.Equal((new Vector3(0, 100, 0), new Vector3(2, 2, 2)), (go.transform.localPosition, go.transform.localScale));
+        go.SendMessage("ActiveOff");
+        EngineHost.Run(0.4f);
+        Assert.True(tex.enabled);
+        EngineHost.Run(1.7f);
+        Assert.False(tex.enabled);
+        Assert.Equal((Vector3.zero, Vector3.one), (go.transform.localPosition, go.transform.localScale));
     }
 
     [Fact]
@@ -162,6 +168,7 @@ public class ComponentTests : GameTest
     {
         Boot();
         Assert.Equal("find Debug_label!", Text("debug_lable"));
+        Assert.Same(Find("LobbyManager").GetComponent<LobbyManager>(), LobbyManager.GetInstance());
         Find("LobbyManager").SendMessage("CallAndroid", "hello");
         Assert.Contains("com.dralavia.garrilix_crane_tw.KPPlugin.CallAndroid_KP(hello)", EngineHost.androidCalls);
     }

@@ -71,6 +71,23 @@ public class LobbyTests : GameTest
         Assert.Equal(5, MainSystem.curStage);
     }
 
+    [Fact]
+    public void ASceneQueuedDuringALoadLoadsNextAndOnlyThenEndsTheLoading()
+    {
+        BootNamed();
+        Click("StartBtn");
+        Click(Stages + "StageTab_0/Stage_0");
+        Click(Stages + "StageTab_0/Stage_0/Start");
+        SceneLoad.getInstance.NextScene("02.LobbyScene", LoadSceneMode.Single);
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "03.GameScene", 10f));
+        EngineHost.Frame();
+        Assert.True(SceneLoad.getInstance.isLoading());
+        Assert.True(EngineHost.RunUntil(() => !SceneLoad.getInstance.isLoading(), 10f));
+        Assert.Equal("02.LobbyScene", SceneManager.GetActiveScene().name);
+        Assert.Equal("02.LobbyScene", MainSystem.curScene);
+        Assert.NotNull(Find("StageSelect(Clone)"));
+    }
+
     void TypeNick(string nick)
     {
         UIInput input = Find(Nick + "Images/Input").GetComponent<UIInput>();
@@ -148,6 +165,8 @@ public class LobbyTests : GameTest
         Click("StartBtn");
         Click(Select + "GameTab/Windows/Info");
         EngineHost.Frame();
+        BackBtn.getinstance.Clear();
+        BackBtn.getinstance.Open(Find("InfoPopup(Clone)"));
         Back();
         EngineHost.Run(0.5f);
         Assert.Null(Find("InfoPopup(Clone)"));
