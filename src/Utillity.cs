@@ -145,7 +145,7 @@ public class Utillity
         if (INI.IsDebug)
         {
             tmp.curOpen = INI.Stage_Count - 1;
-            for (int i = 0; i < dollCount.Count; i++)
+            foreach (int i in new List<int>(dollCount.Keys))
             {
                 dic[i] = true;
                 dollCount[i] = INI.PresentCount;
@@ -261,7 +261,7 @@ public class Utillity
             if (INI.IsDebug)
             {
                 tmp.curOpen = INI.Stage_Count - 1;
-                for(int i = 0; i < dollCount.Count; i++)
+                foreach(int i in new List<int>(dollCount.Keys))
                 {
                     dic[i] = true;
                     dollCount[i] = INI.PresentCount;
@@ -357,6 +357,7 @@ public class Utillity
                     {
                         isResave = true;
                         MainSystem.account.dollCount.Add(dollList[j], 0);
+                        MainSystem.account.dollTotalCount.Add(dollList[j], 0);
                     }
                     stageDollCount[i] += MainSystem.account.dollCount[dollList[j]];
                 }
@@ -373,7 +374,7 @@ public class Utillity
             if(INI.IsDebug)
             {
                 MainSystem.account.curOpen = INI.Stage_Count - 1;
-                for(int i = 0; i < dollCount.Count; i++)
+                foreach(int i in new List<int>(dollCount.Keys))
                 {
                     dicPresent[i] = true;
                     dollCount[i] = INI.PresentCount;
@@ -529,7 +530,7 @@ public class Utillity
         Debug.Log("count = " + count);
         // Unlocks only when playing the newest open stage. Example: openRequest 10 and 9 dolls
         // held gives count 10, so curOpen advances and this stage's count wraps to 0.
-        if (count >= Table_Stage.getInstance.pDic[MainSystem.account.curOpen].openRequest && MainSystem.account.curOpen == MainSystem.curStage)
+        if (MainSystem.account.curOpen == MainSystem.curStage && count >= Table_Stage.getInstance.pDic[MainSystem.account.curOpen].openRequest)
         {
             MainSystem.account.curOpen += 1;
             MainSystem.stageOpen = true;

@@ -184,6 +184,17 @@ public class CraneTests : GameTest
     }
 
     [Fact]
+    public void WinningTheLastStageOpensPastItOnceAndLaterWinsThereStillCount()
+    {
+        Play(15, a => { a.curOpen = 15; a.dollCount[1500] = 4; });
+        Touch("Exit", "OnTriggerEnter", Doll(0));
+        Assert.Equal(INI.Stage_Count, MainSystem.account.curOpen);
+        Touch("Exit", "OnTriggerEnter", Doll(1));
+        Assert.Equal(2, EngineHost.androidCalls.Count(c => c.Contains("ToyCnt")));
+        Assert.Equal(INI.Stage_Count, MainSystem.account.curOpen);
+    }
+
+    [Fact]
     public void WithNoCoinsADropIsRefusedAndOnceTheResultIsGoneTheLobbyLoadsOnceWithStageSelection()
     {
         Play(0, a => a.craneCoin = 1);

@@ -51,11 +51,11 @@ public class StartupTests : GameTest
     }
 
     [Fact]
-    public void DollFileWithoutPresentColumnLoadsAsNotPresentAndIsSavedAgain()
+    public void DollFileWithoutPresentColumnOrItsNewestDollLoadsAsNotPresentAndIsSavedAgain()
     {
         Seed(a => a.craneCoin = 9);
         File.WriteAllLines(Path.Combine(data, "DollFile.csv"), new[] { "int,int,int", "ID,Count,TotalCount" }
-            .Concat(Table_Doll.getInstance.pDic.Keys.Select(id => id + "," + (id == 0 ? 3 : 0) + "," + (id == 0 ? 5 : 0))));
+            .Concat(Table_Doll.getInstance.pDic.Keys.SkipLast(1).Select(id => id + "," + (id == 0 ? 3 : 0) + "," + (id == 0 ? 5 : 0))));
         Scenes.Build("00.LogoScene");
         EngineHost.Frame();
         Assert.Equal(9, MainSystem.account.craneCoin);
@@ -65,6 +65,7 @@ public class StartupTests : GameTest
         Assert.Equal("ID,Count,TotalCount,isPresent", dolls[1]);
         Assert.Equal("0,3,5,False", dolls[2]);
         Assert.Equal(Table_Doll.getInstance.pDic.Count + 2, dolls.Length);
+        Assert.Equal(Table_Doll.getInstance.pDic.Keys.Last() + ",0,0,False", dolls.Last());
     }
 
     [Fact]
