@@ -258,8 +258,8 @@ public class ControlBtn : MonoBehaviour
                 {
                     _skillCount = 0;
                     _isMoveSkill = false;
-                    // The claw is not snapped back if a drop is in progress.
-                    if (_myState != DownState.Down && _myState != DownState.Up)
+                    // The claw is not snapped back if a drop is in progress, up to its Reset.
+                    if (_myState != DownState.Down && _myState != DownState.Up && _myState != DownState.Return && _myState != DownState.Reset)
                     {
                         CraneObj.transform.position = _skillPos;
                         _myState = DownState.Wait;

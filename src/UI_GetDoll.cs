@@ -40,6 +40,7 @@ public class UI_GetDoll : MonoBehaviour {
     public void EndUI(GameObject obj)
     {
         _dollQueue.Remove(obj);
+        obj.transform.parent = null;
         Destroy(obj);
 
         _myGrid.Reposition();

@@ -30,9 +30,9 @@ public class UI_TransMedalConfirm : MonoBehaviour
 
     public void Confirm(GameObject obj)
     {
-        Debug.Log(transMedal.GetRemainMedal() / transMedal.GetNeedMedal());
+        Debug.Log(transMedal.GetRemainMedal() + "/" + transMedal.GetNeedMedal());
 
-        if (transMedal.GetRemainMedal() / transMedal.GetNeedMedal() >= 1)
+        if (transMedal.GetNeedMedal() > 0 && transMedal.GetRemainMedal() / transMedal.GetNeedMedal() >= 1)
         {
             MainSystem.account.dollCount[t_handler.Doll_index()] -= transMedal.GetNeedMedal();
 
