@@ -83,7 +83,7 @@ public class BackBtn : MonoBehaviour, IUIBasic
             {
                 UIEffect.getInstance.CloseScaling(_Images.transform.Find("Images").gameObject, _Images);
                 MainSystem.isPause = false;
-                SoundManager.getInstance.PlayFx(5);
+                SoundManager.getInstance.PlayFx(SoundList_KR.FX_IN_CLOSEBUTTON);
                 MainSystem.gameState = INI.GameState.GamePlaying;
             }
             else
@@ -115,7 +115,7 @@ public class BackBtn : MonoBehaviour, IUIBasic
                 closeBtn.onClick = Utillity.getEvent(this, new string[] { "Close" });
                 
                 
-                SoundManager.getInstance.PlayFx(5);
+                SoundManager.getInstance.PlayFx(SoundList_KR.FX_IN_CLOSEBUTTON);
                 
             }
 

@@ -14,7 +14,7 @@ public class EventManager : MonoBehaviour
 		// The scaling effect is given the root object along with "Images", so it can close the
 		// whole panel.
 		UIEffect.getInstance.CloseScaling(transform.Find("Images").gameObject, this.gameObject);
-		SoundManager.getInstance.PlayFx(5);
+		SoundManager.getInstance.PlayFx(SoundList_KR.FX_IN_CLOSEBUTTON);
 	}
 
 	void Start()
@@ -92,7 +92,7 @@ public class EventManager : MonoBehaviour
 	public void CloseTap(GameObject tap)
 	{
 		tap.gameObject.SetActive(false);
-		SoundManager.getInstance.PlayFx(5);
+		SoundManager.getInstance.PlayFx(SoundList_KR.FX_IN_CLOSEBUTTON);
 	}
 	
 	// * SelectEvent상호작용 func

@@ -558,7 +558,7 @@ public class LobbyScene : MonoBehaviour
 	{
 		int num = int.Parse(obj.name.Split('_')[1]);
 		GameObject gameObject = (UnityEngine.Object.Instantiate(Resources.Load("GamePrefabs/UI/Lobby/PresentPopup")) as GameObject);
-		gameObject.GetComponentInChildren<UILabel>().text = Table_UI.getInstance.Text(302);
+		gameObject.GetComponentInChildren<UILabel>().text = Table_UI.getInstance.Text(PopUpKey.Title_Gift);
 		UISprite componentInChildren = obj.transform.Find("Img_Event").GetComponentInChildren<UISprite>();
 		componentInChildren.spriteName = "UI_ICON_CHECK_H72";
 		componentInChildren.MakePixelPerfect();

@@ -32,7 +32,7 @@ public class UI_CoinshopPopUp : MonoBehaviour
 	{
         BackBtn.getinstance.CloseUI(this.gameObject);
 		UIEffect.getInstance.CloseScaling (transform.Find ("Images").gameObject, gameObject);
-		SoundManager.getInstance.PlayFx (5);
+		SoundManager.getInstance.PlayFx (SoundList_KR.FX_IN_CLOSEBUTTON);
 	}
 
 	public void ShowCouponView()

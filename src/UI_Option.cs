@@ -82,7 +82,7 @@ public class UI_Option : MonoBehaviour , IUIBasic
 			UIEffect.getInstance.CloseScaling( transform.Find( "Images" ).gameObject , gameObject );
 			Utillity.SaveOption();
 		}
-		SoundManager.getInstance.PlayFx( 5 );
+		SoundManager.getInstance.PlayFx( SoundList_KR.FX_IN_CLOSEBUTTON );
 	}
 	
 	//Button Click

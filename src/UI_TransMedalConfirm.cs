@@ -25,7 +25,7 @@ public class UI_TransMedalConfirm : MonoBehaviour
     {
         BackBtn.getinstance.CloseUI(this.gameObject);
         UIEffect.getInstance.CloseScaling(transform.Find("Images").gameObject, gameObject);
-        SoundManager.getInstance.PlayFx(5);
+        SoundManager.getInstance.PlayFx(SoundList_KR.FX_IN_CLOSEBUTTON);
     }
 
     public void Confirm(GameObject obj)

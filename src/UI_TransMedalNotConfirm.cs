@@ -12,7 +12,7 @@ public class UI_TransMedalNotConfirm : UI_TransMedalConfirm {
     {
         BackBtn.getinstance.CloseUI(this.gameObject);
         UIEffect.getInstance.CloseScaling(transform.Find("Images").gameObject, gameObject);
-        SoundManager.getInstance.PlayFx(5);
+        SoundManager.getInstance.PlayFx(SoundList_KR.FX_IN_CLOSEBUTTON);
     }
     
 
