@@ -275,7 +275,7 @@ public class AndroidPluginManager : MonoBehaviour
 	}
 
 	public void Tips (string tips) {
-		if(SceneLoad.getInstance.currentScene() == "02.LobbyScene") {
+		if(SceneLoad.getInstance.currentScene() == INI.s_LobbyScene) {
 			GameObject.Find("LobbyManager").GetComponent<LobbyScene>().Tip_on_off(tips);
 		}
 	}

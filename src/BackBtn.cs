@@ -31,7 +31,7 @@ public class BackBtn : MonoBehaviour, IUIBasic
         _myDic = new Dictionary<GameObject, GameObject>();
         if (_Images == null)
         {
-            _Images = Instantiate(Resources.Load("GamePrefabs/UI/Common/BackBtn"), instance.transform) as GameObject;
+            _Images = Instantiate(Resources.Load(INI.p_BackBtn), instance.transform) as GameObject;
         }
         UIButton closeBtn = _Images.transform.Find("Images/Exit").GetComponent<UIButton>();
         closeBtn.onClick = Utillity.getEvent(this, new string[] { "Close" });
@@ -92,7 +92,7 @@ public class BackBtn : MonoBehaviour, IUIBasic
                 MainSystem.gameState = INI.GameState.Pause;
                 if (_Images == null)
                 {
-                    _Images = Instantiate(Resources.Load("GamePrefabs/UI/Common/BackBtn"), instance.transform) as GameObject;
+                    _Images = Instantiate(Resources.Load(INI.p_BackBtn), instance.transform) as GameObject;
                 }
                 _Images.SetActive(true);
                 UIEffect.getInstance.OpenScaling(_Images.transform.Find("Images").gameObject, null);
@@ -100,7 +100,7 @@ public class BackBtn : MonoBehaviour, IUIBasic
                 
                 UIButton enterBtn = _Images.transform.Find("Images/Enter").GetComponent<UIButton>();
                 
-                if (MainSystem.curScene != "03.GameScene")
+                if (MainSystem.curScene != INI.s_GameScene)
                 { 
                     _Images.transform.Find("Images/window/Label").GetComponent<UILabel>().text = Table_UI.getInstance.Text(301);
                     enterBtn.onClick = Utillity.getEvent(this, new string[] { "ExitGame" });
@@ -139,7 +139,7 @@ public class BackBtn : MonoBehaviour, IUIBasic
     {
         SoundManager.getInstance.PlayFx(4);
         _Images.SetActive(false);
-        SceneLoad.getInstance.Load("02.LobbyScene", LoadSceneMode.Single);
+        SceneLoad.getInstance.Load(INI.s_LobbyScene, LoadSceneMode.Single);
     }
 
 }

@@ -455,9 +455,9 @@ public class ControlBtn : MonoBehaviour
             if (!_isEnd)
             {
                 if (isUp)
-                    (Instantiate(Resources.Load("GamePrefabs/UI/Game/ResultPopup")) as GameObject).GetComponent<UI_Result>().Result(false, false);
+                    (Instantiate(Resources.Load(INI.p_ResultUI)) as GameObject).GetComponent<UI_Result>().Result(false, false);
                 else
-                    (Instantiate(Resources.Load("GamePrefabs/UI/Game/ResultPopup")) as GameObject).GetComponent<UI_Result>().Result(false, true);
+                    (Instantiate(Resources.Load(INI.p_ResultUI)) as GameObject).GetComponent<UI_Result>().Result(false, true);
 
                 Manager_Game.getInstance._resultPopup = true;
             }

@@ -16,7 +16,7 @@ public class ExitCheck : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer == LayerMask.NameToLayer("Doll"))
+        if (other.gameObject.layer == LayerMask.NameToLayer(INI.s_DollLayer))
         {
             if (other.gameObject.tag.Contains("Doll"))
             {
@@ -33,7 +33,7 @@ public class ExitCheck : MonoBehaviour
                     Utillity.GetDoll(ID);
                     _getDoll.GetDoll(ID);
 
-                    (Instantiate(Resources.Load("GamePrefabs/UI/Game/ResultPopup")) as GameObject).GetComponent<UI_Result>().Result(true);
+                    (Instantiate(Resources.Load(INI.p_ResultUI)) as GameObject).GetComponent<UI_Result>().Result(true);
                     Manager_Game.getInstance._resultPopup = true;
 
                     Destroy(other.gameObject);
@@ -49,7 +49,7 @@ public class ExitCheck : MonoBehaviour
                 }
             }
         }
-        else if (other.gameObject.layer == LayerMask.NameToLayer("Item"))
+        else if (other.gameObject.layer == LayerMask.NameToLayer(INI.s_ItemLayer))
         {
             Debug.Log("Gold Item");
             Destroy(other.gameObject);

@@ -21,7 +21,7 @@ public class KPOpenNotice : MonoBehaviour
 	{
 		// While is_lobbyInit stays true this starts a coroutine on every physics step, so several
 		// notice calls can be queued before is_NoticeOut is set.
-		if(SceneLoad.getInstance.currentScene() == "02.LobbyScene")
+		if(SceneLoad.getInstance.currentScene() == INI.s_LobbyScene)
 		{
 			if(AndroidPluginManager.GetInstance().is_lobbyInit)
 				StartCoroutine(notice());

@@ -74,8 +74,8 @@ public class LobbyScene : MonoBehaviour
 	{
 		// Both prefabs are created in Awake so Start can look up children under them; Start hides
 		// them again once they are wired.
-		_selectObj = (UnityEngine.Object.Instantiate(Resources.Load("GamePrefabs/UI/Lobby/StageSelect")) as GameObject);
-		_setNickObj = (UnityEngine.Object.Instantiate(Resources.Load("GamePrefabs/UI/Lobby/SetNickname")) as GameObject);
+		_selectObj = (UnityEngine.Object.Instantiate(Resources.Load(INI.p_StageSelect)) as GameObject);
+		_setNickObj = (UnityEngine.Object.Instantiate(Resources.Load(INI.p_SetNickname)) as GameObject);
 	}
 
 	private void Start()
@@ -190,7 +190,7 @@ public class LobbyScene : MonoBehaviour
 				int dollId = Table_Stage.getInstance.pDic[j].myDolls[k];
 				if (MainSystem.account.dollCount[dollId] > 0 && !_roomDollUI.ContainsKey(dollId))
 				{
-					GameObject roomDoll = (UnityEngine.Object.Instantiate(Resources.Load("GamePrefabs/UI/Lobby/RoomDoll")) as GameObject);
+					GameObject roomDoll = (UnityEngine.Object.Instantiate(Resources.Load(INI.p_roomDoll)) as GameObject);
 					roomDoll.name = "RoomDoll_" + dollId;
 					roomDoll.transform.parent = dollParent;
 					roomDoll.transform.localPosition = Vector3.zero;
@@ -256,7 +256,7 @@ public class LobbyScene : MonoBehaviour
 		Transform stageGrid = _selectObj.transform.Find("GameTab/Windows/Stages/Grid");
 		for (int m = 0; m < tabCount; m++)
 		{
-			Transform stageTab = UnityEngine.Object.Instantiate(Resources.Load("GamePrefabs/UI/Lobby/StageTab") as GameObject).transform;
+			Transform stageTab = UnityEngine.Object.Instantiate(Resources.Load(INI.p_StageTab) as GameObject).transform;
 			stageTab.name = "StageTab_" + m;
 			stageTab.parent = stageGrid;
 			stageTab.localScale = Vector3.one;
@@ -276,7 +276,7 @@ public class LobbyScene : MonoBehaviour
 			for (int n = 0; n < 4; n++)
 			{
 				int stageIndex = m * 4 + n;
-				_stageSelect[stageIndex] = (UnityEngine.Object.Instantiate(Resources.Load("GamePrefabs/UI/Lobby/Stage_Btn")) as GameObject);
+				_stageSelect[stageIndex] = (UnityEngine.Object.Instantiate(Resources.Load(INI.p_Stage_Btn)) as GameObject);
 				_stageSelect[stageIndex].name = "Stage_" + stageIndex;
 				_stageSelect[stageIndex].transform.parent = stageTab;
 				_stageSelect[stageIndex].transform.localPosition = new Vector3(290f * (float)n - 445f, 0f, 0f);
@@ -387,7 +387,7 @@ public class LobbyScene : MonoBehaviour
 		}
 		_isStart = true;
 		MainSystem.gameState = INI.GameState.StageIn;
-		SceneLoad.getInstance.Load("03.GameScene", LoadSceneMode.Single);
+		SceneLoad.getInstance.Load(INI.s_GameScene, LoadSceneMode.Single);
 		SoundManager.getInstance.PlayFx(4);
 	}
 
@@ -403,11 +403,11 @@ public class LobbyScene : MonoBehaviour
 		switch (name)
 		{
 		case "Info":
-			text = "GamePrefabs/UI/Lobby/InfoPopup";
+			text = INI.p_InfoUI;
 			SoundManager.getInstance.PlayFx(6);
 			break;
 		case "Option":
-			text = "GamePrefabs/UI/Common/OptionPopup";
+			text = INI.p_Option;
 			SoundManager.getInstance.PlayFx(2);
 			break;
 		case "Facebook":
@@ -417,7 +417,7 @@ public class LobbyScene : MonoBehaviour
 			Application.OpenURL("http://www.publisher.example/");
 			break;
 		case "TransMedal":
-			text = "GamePrefabs/UI/Lobby/TransMedal";
+			text = INI.p_transMedal;
 			SoundManager.getInstance.PlayFx(6);
 			break;
 		case "TransPoint":
@@ -425,7 +425,7 @@ public class LobbyScene : MonoBehaviour
 			SoundManager.getInstance.PlayFx(6);
 			break;
 		case "CoinShop":
-			text = "GamePrefabs/UI/Lobby/CoinShop";
+			text = INI.p_CoinShop;
 			SoundManager.getInstance.PlayFx(6);
 			break;
 		case "synthEvent":
@@ -557,7 +557,7 @@ public class LobbyScene : MonoBehaviour
 	public void PresentDoll(GameObject obj)
 	{
 		int num = int.Parse(obj.name.Split('_')[1]);
-		GameObject gameObject = (UnityEngine.Object.Instantiate(Resources.Load("GamePrefabs/UI/Lobby/PresentPopup")) as GameObject);
+		GameObject gameObject = (UnityEngine.Object.Instantiate(Resources.Load(INI.p_present)) as GameObject);
 		gameObject.GetComponentInChildren<UILabel>().text = Table_UI.getInstance.Text(PopUpKey.Title_Gift);
 		UISprite componentInChildren = obj.transform.Find("Img_Event").GetComponentInChildren<UISprite>();
 		componentInChildren.spriteName = "UI_ICON_CHECK_H72";

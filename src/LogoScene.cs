@@ -81,7 +81,7 @@ public class LogoScene : MonoBehaviour
 		
 		// IAP setup runs after the scene load call, so it depends on this object surviving until
 		// the coroutine finishes.
-		SceneLoad.getInstance.Load("01.OpeningScene");
+		SceneLoad.getInstance.Load(INI.s_OpeningScene);
 		SoundManager.getInstance.PlayBGM(0);
 
 		// IAP 초기화

@@ -96,7 +96,7 @@ public class Manager_Game : MonoBehaviour
 
         setMedal();
         // 앤드 기어입히기
-        Texture[] textures = Resources.LoadAll<Texture>("MapModels/Textures");
+        Texture[] textures = Resources.LoadAll<Texture>(INI.t_Crane);
         Texture[] texturesSorted = new Texture[textures.Length];
         // Texture names are expected to hold a 1-based number as their third '_' field; "x_y_3"
         // lands in slot 2. A missing field or a gap in the numbering throws here or leaves a null
@@ -109,7 +109,7 @@ public class Manager_Game : MonoBehaviour
         }
         // The sorted texture for the current stage index is set on the shared crane material, so
         // every crane using it changes.
-        Resources.Load<Material>("MapModels/Materials/Crane_01_D").SetTexture("_MainTex", texturesSorted[MainSystem.curStage]);
+        Resources.Load<Material>(INI.m_Crane).SetTexture("_MainTex", texturesSorted[MainSystem.curStage]);
 
 
         string[] _backStr = { "Close" };
@@ -297,7 +297,7 @@ public class Manager_Game : MonoBehaviour
         // Index 0 is the parent transform, so random picks start at 1.
         int dir = Random.Range(1, _dollPos.Length);
 
-        Instantiate(Resources.Load("GamePrefabs/Item/GoldItem"),
+        Instantiate(Resources.Load(INI.p_GoldItem),
             _dollPos[dir].position, 
             Quaternion.LookRotation(Random.insideUnitSphere), 
             GameObject.Find("BG/Items").transform);
@@ -388,7 +388,7 @@ public class Manager_Game : MonoBehaviour
         // The flag keeps repeated calls from loading the lobby twice.
         if (!_ToLobby)
         {
-            SceneLoad.getInstance.Load("02.LobbyScene", LoadSceneMode.Single);
+            SceneLoad.getInstance.Load(INI.s_LobbyScene, LoadSceneMode.Single);
             _ToLobby = true;
         }
     }
@@ -400,10 +400,10 @@ public class Manager_Game : MonoBehaviour
         switch (obj.name)
         {
             case "Option":
-                address = "GamePrefabs/UI/Common/OptionPopup";
+                address = INI.p_Option;
                 break;
             case "Help":
-                address = "GamePrefabs/UI/Game/TipPopup";
+                address = INI.p_Help;
                 break;
         }
 
@@ -441,7 +441,7 @@ public class Manager_Game : MonoBehaviour
             medal = 7;
         }
 
-        MainSystem.GameUIRoot.transform.Find("Etc/Medal").GetComponent<UISprite>().spriteName = "UI_ICON_LV_" + medal;
+        MainSystem.GameUIRoot.transform.Find("Etc/Medal").GetComponent<UISprite>().spriteName = INI.s_Medal + medal;
     }
 
     void CoinExhaust()

@@ -13,9 +13,9 @@ public class OpeningScene : MonoBehaviour
 
 		Utillity.ScreenFade(false);
 
-		string opening = "GamePrefabs/UI/Game/Opening";
+		string opening = INI.p_Opening;
 		
-		if(!isOpening) opening = "GamePrefabs/UI/Game/Ending";
+		if(!isOpening) opening = INI.p_Ending;
 		
 		GameObject op = Instantiate(Resources.Load(opening)) as GameObject;
 		// Naming the clone after the prefab drops Unity's "(Clone)" suffix.
@@ -35,7 +35,7 @@ public class OpeningScene : MonoBehaviour
 		// The fade needs the one-second wait to finish before the lobby load.
 		Utillity.ScreenFade(true);
 		yield return new WaitForSeconds(1);
-		SceneLoad.getInstance.Load("02.LobbyScene");
+		SceneLoad.getInstance.Load(INI.s_LobbyScene);
 	}
 
 }

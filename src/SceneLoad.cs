@@ -73,7 +73,7 @@ public class SceneLoad : MonoBehaviour
                 yield break;
             }
             _isLoading = false;
-            if (_curScene == "02.LobbyScene" && _prevScene == "03.GameScene")
+            if (_curScene == INI.s_LobbyScene && _prevScene == INI.s_GameScene)
             {
                 GameObject.Find("LobbyManager").GetComponent<LobbyScene>().StartBtns();
             }
@@ -81,11 +81,11 @@ public class SceneLoad : MonoBehaviour
             MainSystem.curScene = _curScene;
             BackBtn.getinstance.Clear();
 
-            if (_prevScene == "03.GameScene")
+            if (_prevScene == INI.s_GameScene)
             {
                 SoundManager.getInstance.PlayBGM(0);
             }
-            else if (_curScene == "03.GameScene")
+            else if (_curScene == INI.s_GameScene)
             {
                 if (MainSystem.curStage % 8 > 3)
                 {

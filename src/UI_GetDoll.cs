@@ -11,7 +11,7 @@ public class UI_GetDoll : MonoBehaviour {
     private void Awake()
     {
         _dollQueue = new List<GameObject>();
-        _prefab = Resources.Load("GamePrefabs/UI/Game/GetDoll") as GameObject;
+        _prefab = Resources.Load(INI.p_GetDoll) as GameObject;
         _myGrid = GetComponent<UIGrid>();
     }
 

@@ -27,7 +27,7 @@ public class UI_InfoPopup : MonoBehaviour
         for (int i = 0; i < myDolls.Length; i++)
         {
            
-            GameObject go = Instantiate(Resources.Load("GamePrefabs/UI/Lobby/DollInfo")) as GameObject;
+            GameObject go = Instantiate(Resources.Load(INI.p_DollInfo)) as GameObject;
             go.name = "DollInfo_" + myDolls[i].ToString();
             go.transform.parent = tmpTr;
             go.transform.localPosition = new Vector3(160 * i, 0, 0);

@@ -22,7 +22,7 @@ public class UI_NoCoinPopup : MonoBehaviour
 	{
 		Debug.Log("UI_NoCoinPopup / CreatePopup");
 		MonoBehaviour monoBehaviour = null;
-		string text = "GamePrefabs/UI/Lobby/CoinShop";
+		string text = INI.p_CoinShop;
 		if (text != null)
 		{
 			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(text)) as GameObject;

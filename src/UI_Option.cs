@@ -94,7 +94,7 @@ public class UI_Option : MonoBehaviour , IUIBasic
 		{
 		case "Creator":
 			Debug.Log("Creator");
-			_popup = Instantiate( Resources.Load( "GamePrefabs/UI/Common/CreatorPopup" ) ) as GameObject;
+			_popup = Instantiate( Resources.Load( INI.p_Creator ) ) as GameObject;
 			UIEffect.getInstance.OpenScaling( _popup.transform.Find( "Images" ).gameObject );
 			BackBtn.getinstance.Open( _popup , gameObject );
 			_popup.transform.Find( "Images/Exit" ).GetComponent<UIButton>().onClick = Utillity.getEvent( this , eventMessage , null );
@@ -122,7 +122,7 @@ public class UI_Option : MonoBehaviour , IUIBasic
 		Debug.Log( "Language Change : " + (INI.Language)MainSystem.myLanguage );
 		
 		// The logo scene is reloaded so every label is rebuilt in the new language.
-		SceneLoad.getInstance.Load( "00.LogoScene" , LoadSceneMode.Single );
+		SceneLoad.getInstance.Load( INI.s_LogoScene , LoadSceneMode.Single );
 		
 		SoundManager.getInstance.PlayFx( 4 );
 		

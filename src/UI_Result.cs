@@ -43,7 +43,7 @@ public class UI_Result : MonoBehaviour
         if(MainSystem.stageOpen && MainSystem.openNotice == false)
         {
             MainSystem.openNotice = true;
-            GameObject prefabs = Instantiate(Resources.Load("GamePrefabs/UI/Game/OpenNoticePopup")) as GameObject;
+            GameObject prefabs = Instantiate(Resources.Load(INI.p_OpenNotice)) as GameObject;
             UIEffect.getInstance.OpenScaling(prefabs.transform.Find("Images").gameObject, null);
             prefabs.GetComponentInChildren<UILabel>().text = Table_UI.getInstance.Text(600 + MainSystem.curStage);
             SoundManager.getInstance.PlayFx(14);

@@ -190,7 +190,7 @@ public class Utillity
 
         kList.Add(row);
 
-        CreateText(kList, "AccountFile.csv");
+        CreateText(kList, INI.s_AccountSave);
 
         ArrayList kList2 = new ArrayList();
 
@@ -223,14 +223,14 @@ public class Utillity
             row2 = "";
         }
 
-        CreateText(kList2, "DollFile.csv");
+        CreateText(kList2, INI.s_DollFile);
     }
 
     public static void LoadAccount()
     {
         Debug.Log("in LoadAccount");
-        ArrayList accountData = LoadText("AccountFile.csv");
-        ArrayList dollData = LoadText("DollFile.csv");
+        ArrayList accountData = LoadText(INI.s_AccountSave);
+        ArrayList dollData = LoadText(INI.s_DollFile);
         Debug.Log("account.Count = " + accountData.Count + "/" + "dollData.Count = " + dollData.Count);
         // A missing account file or doll file resets both files to defaults.
         if (accountData.Count == 0 || dollData.Count == 0)
@@ -436,7 +436,7 @@ public class Utillity
         kList.Add(row);
         row = "";		
 
-        CreateText(kList, "SaveFile.csv");
+        CreateText(kList, INI.s_SaveFile);
     }
 
     public static int getSystemLanguage()
@@ -454,7 +454,7 @@ public class Utillity
     }
     public static void LoadOption()
     {
-        ArrayList data = LoadText("SaveFile.csv");
+        ArrayList data = LoadText(INI.s_SaveFile);
         Dictionary<string, string> OptionKeyMap = new Dictionary<string, string>();
 
         //첫접속시 언어를 기기에 맞게 세팅
@@ -474,13 +474,13 @@ public class Utillity
             OptionKeyMap.Add(words[0], words[1]);
         }
 
-        MainSystem.myLanguage = int.Parse(OptionKeyMap["Option_Language"]);
+        MainSystem.myLanguage = int.Parse(OptionKeyMap[INI.s_Language]);
         
-        SoundManager.getInstance.setAudio("BGM", bool.Parse(OptionKeyMap["Option_BGM"]));
-        SoundManager.getInstance.setVolume("BGM", float.Parse(OptionKeyMap["Option_BGMValue"]));
+        SoundManager.getInstance.setAudio("BGM", bool.Parse(OptionKeyMap[INI.s_BGM]));
+        SoundManager.getInstance.setVolume("BGM", float.Parse(OptionKeyMap[INI.s_BGMValue]));
 
-        SoundManager.getInstance.setAudio("Fx", bool.Parse(OptionKeyMap["Option_Fx"]));
-		SoundManager.getInstance.setVolume("Fx", float.Parse(OptionKeyMap["Option_FxValue"]));
+        SoundManager.getInstance.setAudio("Fx", bool.Parse(OptionKeyMap[INI.s_Fx]));
+		SoundManager.getInstance.setVolume("Fx", float.Parse(OptionKeyMap[INI.s_FxValue]));
     }
 
     /// <summary>
@@ -651,7 +651,7 @@ public class Utillity
                 // Fades in before the ending scene loads.
                 ScreenFade(true);
 
-                SceneLoad.getInstance.Load("04.EndingScene", UnityEngine.SceneManagement.LoadSceneMode.Single);
+                SceneLoad.getInstance.Load(INI.s_EndingScene, UnityEngine.SceneManagement.LoadSceneMode.Single);
                 SoundManager.getInstance.PlayBGM(BGMSound.BGM_ENDCREDIT);
             }
         }
