@@ -273,7 +273,6 @@ public class IABManager : MonoBehaviour, IStoreListener
         while (Time.time < end)
         {
             yield return null;
-            int secondsRemaining = Mathf.CeilToInt(end - Time.time);
         }
         Debug.Log("Confirming purchase of " + p.definition.id);
         storeController.ConfirmPendingPurchase(p);

@@ -74,8 +74,8 @@ public class LobbyScene : MonoBehaviour
 	{
 		// Both prefabs are created in Awake so Start can look up children under them; Start hides
 		// them again once they are wired.
-		_selectObj = (UnityEngine.Object.Instantiate(Resources.Load(INI.p_StageSelect)) as GameObject);
-		_setNickObj = (UnityEngine.Object.Instantiate(Resources.Load(INI.p_SetNickname)) as GameObject);
+		_selectObj = UnityEngine.Object.Instantiate(Resources.Load(INI.p_StageSelect)) as GameObject;
+		_setNickObj = UnityEngine.Object.Instantiate(Resources.Load(INI.p_SetNickname)) as GameObject;
 	}
 
 	private void Start()
@@ -190,7 +190,7 @@ public class LobbyScene : MonoBehaviour
 				int dollId = Table_Stage.getInstance.pDic[j].myDolls[k];
 				if (MainSystem.account.dollCount[dollId] > 0 && !_roomDollUI.ContainsKey(dollId))
 				{
-					GameObject roomDoll = (UnityEngine.Object.Instantiate(Resources.Load(INI.p_roomDoll)) as GameObject);
+					GameObject roomDoll = UnityEngine.Object.Instantiate(Resources.Load(INI.p_roomDoll)) as GameObject;
 					roomDoll.name = "RoomDoll_" + dollId;
 					roomDoll.transform.parent = dollParent;
 					roomDoll.transform.localPosition = Vector3.zero;
@@ -213,8 +213,8 @@ public class LobbyScene : MonoBehaviour
 					// Scales the sprite to a fixed height of 80 while keeping its aspect ratio,
 					// e.g. a 120x160 sprite becomes 60x80.
 					dollSprite.MakePixelPerfect();
-					float scale = 80f / (float)dollSprite.height;
-					dollSprite.width = (int)((float)dollSprite.width * scale);
+					float scale = 80f / dollSprite.height;
+					dollSprite.width = (int)(dollSprite.width * scale);
 					dollSprite.height = 80;
 					UIToggle toggle = roomDoll.GetComponent<UIToggle>();
 					toggle.onChange.Add(new EventDelegate(GameObject.Find("RoomTab").GetComponent<UI_ToggleHandler>(), "OnChangeToggle"));
@@ -230,7 +230,7 @@ public class LobbyScene : MonoBehaviour
 					}
 					// Lays entries out in rows of six from the top left; entry 7 (index 6) starts
 					// the second row, one RoomGrid_Height lower.
-					roomDoll.transform.localPosition = new Vector3(-(float)INI.RoomGrid_Width * 2.7f + (float)(INI.RoomGrid_Width * (dollIndex % columns)), 225f - (float)(INI.RoomGrid_Height * (dollIndex / columns)));
+					roomDoll.transform.localPosition = new Vector3(-INI.RoomGrid_Width * 2.7f + INI.RoomGrid_Width * (dollIndex % columns), 225f - INI.RoomGrid_Height * (dollIndex / columns));
 					dollIndex++;
 				}
 			}
@@ -250,7 +250,7 @@ public class LobbyScene : MonoBehaviour
 		};
 		for (int l = 0; l < 2; l++)
 		{
-			((Component)_horImg[l]).GetComponent<UIButton>().onClick = Utillity.getEvent(this, pageEvent, ((Component)_horImg[l]).gameObject);
+			_horImg[l].GetComponent<UIButton>().onClick = Utillity.getEvent(this, pageEvent, _horImg[l].gameObject);
 		}
 		Transform tabPosition = _selectObj.transform.Find("GameTab/Windows/TabPosition");
 		Transform stageGrid = _selectObj.transform.Find("GameTab/Windows/Stages/Grid");
@@ -262,12 +262,12 @@ public class LobbyScene : MonoBehaviour
 			stageTab.localScale = Vector3.one;
 			// Each page sits 1280 units right of the previous one; setGameTabImg scrolls by the
 			// same step.
-			stageTab.localPosition = (float)m * new Vector3(1280f, 0f, 0f);
+			stageTab.localPosition = m * new Vector3(1280f, 0f, 0f);
 			GameObject tabImgObj = new GameObject();
 			tabImgObj.name = "StageTabImg_" + m;
 			tabImgObj.transform.parent = tabPosition;
 			tabImgObj.transform.localScale = Vector3.one;
-			tabImgObj.transform.localPosition = new Vector3(-18f + 36f * (float)m, 0f, 0f);
+			tabImgObj.transform.localPosition = new Vector3(-18f + 36f * m, 0f, 0f);
 			_stageTabImg[m] = tabImgObj.AddComponent<UISprite>();
 			_stageTabImg[m].atlas = atlas;
 			_stageTabImg[m].spriteName = "UI_CIRCLE_H16";
@@ -276,10 +276,10 @@ public class LobbyScene : MonoBehaviour
 			for (int n = 0; n < 4; n++)
 			{
 				int stageIndex = m * 4 + n;
-				_stageSelect[stageIndex] = (UnityEngine.Object.Instantiate(Resources.Load(INI.p_Stage_Btn)) as GameObject);
+				_stageSelect[stageIndex] = UnityEngine.Object.Instantiate(Resources.Load(INI.p_Stage_Btn)) as GameObject;
 				_stageSelect[stageIndex].name = "Stage_" + stageIndex;
 				_stageSelect[stageIndex].transform.parent = stageTab;
-				_stageSelect[stageIndex].transform.localPosition = new Vector3(290f * (float)n - 445f, 0f, 0f);
+				_stageSelect[stageIndex].transform.localPosition = new Vector3(290f * n - 445f, 0f, 0f);
 				_stageSelect[stageIndex].transform.localScale = Vector3.one;
 				UILabel[] labels = _stageSelect[stageIndex].GetComponentsInChildren<UILabel>();
 				// Both labels on the button show the same text, taken from UI text 100 plus the
@@ -309,7 +309,7 @@ public class LobbyScene : MonoBehaviour
 		}
 		// Passing the left arrow moves page from 0 to -1 and clamps it back to 0, so this call
 		// only sets the dot highlights, arrows and scroll position for the first page.
-		setGameTabImg(((Component)_horImg[0]).gameObject);
+		setGameTabImg(_horImg[0].gameObject);
 		_selectObj.SetActive(false);
 		_setNickObj.SetActive(false);
 	}
@@ -399,8 +399,7 @@ public class LobbyScene : MonoBehaviour
 	{
 		MonoBehaviour mono = null;
 		string text = null;
-		string name = obj.name;
-		switch (name)
+		switch (obj.name)
 		{
 		case "Info":
 			text = INI.p_InfoUI;
@@ -471,7 +470,7 @@ public class LobbyScene : MonoBehaviour
 		}
 		if (text != null)
 		{
-			GameObject gameObject = (UnityEngine.Object.Instantiate(Resources.Load(text)) as GameObject);
+			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(text)) as GameObject;
 			if (obj.name == "Option")
 			{
 				mono = gameObject.GetComponent<UI_Option>();
@@ -514,8 +513,7 @@ public class LobbyScene : MonoBehaviour
 	/// </summary>
 	public void setGameTabImg(GameObject pageObj)
 	{
-		string text = pageObj.name;
-		if (text == "left")
+		if (pageObj.name == "left")
 		{
 			page--;
 			if (page < 0)
@@ -548,7 +546,7 @@ public class LobbyScene : MonoBehaviour
 		{
 			_horImg[1].enabled = false;
 		}
-		SpringPanel.Begin(_selectObj.transform.Find("GameTab/Windows/Stages").gameObject, new Vector3((float)(-1280 * page) + 10f, -90f, 0f), 5f);
+		SpringPanel.Begin(_selectObj.transform.Find("GameTab/Windows/Stages").gameObject, new Vector3(-1280 * page + 10f, -90f, 0f), 5f);
 	}
 
 	/// <summary>
@@ -557,7 +555,7 @@ public class LobbyScene : MonoBehaviour
 	public void PresentDoll(GameObject obj)
 	{
 		int num = int.Parse(obj.name.Split('_')[1]);
-		GameObject gameObject = (UnityEngine.Object.Instantiate(Resources.Load(INI.p_present)) as GameObject);
+		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(INI.p_present)) as GameObject;
 		gameObject.GetComponentInChildren<UILabel>().text = Table_UI.getInstance.Text(PopUpKey.Title_Gift);
 		UISprite componentInChildren = obj.transform.Find("Img_Event").GetComponentInChildren<UISprite>();
 		componentInChildren.spriteName = "UI_ICON_CHECK_H72";
@@ -599,7 +597,7 @@ public class LobbyScene : MonoBehaviour
 		// power of ten that fits.
 		for (int i = 1; i < 16; i++)
 		{
-			if (cranePoint / (int)Mathf.Pow(10f, (float)i) < 10)
+			if (cranePoint / (int)Mathf.Pow(10f, i) < 10)
 			{
 				digits = i;
 				break;

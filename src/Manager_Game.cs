@@ -266,8 +266,7 @@ public class Manager_Game : MonoBehaviour
 
         // Tracks the spawn points used in this batch so two dolls never share one. If count
         // reaches the number of points, the do-while never ends.
-        bool[] checkDollPos;
-        checkDollPos = new bool[_dollPos.Length];
+        bool[] checkDollPos = new bool[_dollPos.Length];
 
         for (int i = 0; i < count; i++)
         {
@@ -308,7 +307,7 @@ public class Manager_Game : MonoBehaviour
         {
             // The bar is the fraction of time left. Skills add to _curTime, so the value can fall
             // below zero.
-            float timeLimit = (INI.StageTimeLimit[MainSystem.curStage] - _curTime) ;
+            float timeLimit = INI.StageTimeLimit[MainSystem.curStage] - _curTime;
             _timeAttack.value = timeLimit / INI.StageTimeLimit[MainSystem.curStage];
         }
 
@@ -323,7 +322,7 @@ public class Manager_Game : MonoBehaviour
             // The stored stage progress is the doll total modulo openRequest. For example, 13
             // dolls with a request of 5 shows 3/5.
             MainSystem.account.stageDollCount[MainSystem.curStage] = sum % Table_Stage.getInstance.pDic[MainSystem.curStage].openRequest; 
-            float goalValue = (float)MainSystem.account.stageDollCount[MainSystem.curStage] / (float)Table_Stage.getInstance.pDic[MainSystem.curStage].openRequest;
+            float goalValue = (float)MainSystem.account.stageDollCount[MainSystem.curStage] / Table_Stage.getInstance.pDic[MainSystem.curStage].openRequest;
             _goalUI.value = goalValue;
             _goalUI.GetComponentInChildren<UILabel>().text = MainSystem.account.stageDollCount[MainSystem.curStage] + "/" + Table_Stage.getInstance.pDic[MainSystem.curStage].openRequest;
 

@@ -29,8 +29,8 @@ public class MyCameraSeting : MonoBehaviour
 
         // Dividing each side by its share of 16:9 compares aspect ratios. Equal ratios change
         // nothing and add no bars.
-        float _fWindowRatio = (float)Screen.width / m_fX;
-        float _fTargetRatio = (float)Screen.height / m_fY;
+        float _fWindowRatio = Screen.width / m_fX;
+        float _fTargetRatio = Screen.height / m_fY;
 
         if (_fWindowRatio > _fTargetRatio)
         {

@@ -53,7 +53,7 @@ public class Sequence_Animated : MonoBehaviour
 	void ChangeSquence()
 	{
 		GetComponent<UITexture>().mainTexture = texList[count];
-		times = totalTime / (float)texList.Count ;
+		times = totalTime / texList.Count;
 
 		Debug.Log(times);
 	}

@@ -36,8 +36,7 @@ public class Table_Doll
 
         pDic = new Dictionary<int, DollData>();
 
-        string str = "";
-        str = (Resources.Load("Table/Table_Doll") as TextAsset).text;
+        string str = (Resources.Load("Table/Table_Doll") as TextAsset).text;
 
         string[] tempLineStr = str.Split('\n');
         ArrayList strArray = new ArrayList();

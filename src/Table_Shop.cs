@@ -32,8 +32,7 @@ public class Table_Shop
 
         pDic = new Dictionary<int, ShopData>();
 
-        string str = "";
-        str = (Resources.Load("Table/Table_Shop") as TextAsset).text;
+        string str = (Resources.Load("Table/Table_Shop") as TextAsset).text;
 
         string[] tempLineStr = str.Split('\n');
         ArrayList strArray = new ArrayList();

@@ -32,8 +32,7 @@ public class Table_Stage
 
         pDic = new Dictionary<int, StageData>();
 
-        string str = "";
-        str = (Resources.Load("Table/Table_Stage") as TextAsset).text;
+        string str = (Resources.Load("Table/Table_Stage") as TextAsset).text;
 
         string[] tempLineStr = str.Split('\n');
         ArrayList strArray = new ArrayList();

@@ -32,8 +32,7 @@ public class Table_UI
 
         pDic = new Dictionary<int, string[]>();
 
-        string str = "";
-        str = (Resources.Load("Table/Table_UI") as TextAsset).text;
+        string str = (Resources.Load("Table/Table_UI") as TextAsset).text;
 
         string[] tempLineStr = str.Split('\n');
         ArrayList strArray = new ArrayList();

@@ -42,7 +42,6 @@ public class UI_CoinshopPopUp : MonoBehaviour
 
 	public void CoinshopAct (GameObject obj)
 	{
-		string[] param = { "Close" };
 		switch (obj.name) {
 		case "INAPP_3":
 			break;
@@ -79,14 +78,13 @@ public class UI_CoinshopPopUp : MonoBehaviour
 			shopData = Table_Shop.getInstance.pDic [selectID];
 			Debug.Log ("paymentBtn : " + selectID);
 
-			_paymentPopup = Instantiate (Resources.Load ("GamePrefabs/UI/Game/" + "PaymentPopup") as GameObject) as GameObject;
+			_paymentPopup = Instantiate (Resources.Load (INI.p_Payment) as GameObject);
 			UIEffect.getInstance.OpenScaling (_paymentPopup.transform.Find ("Images").gameObject);
 			string str = Table_UI.getInstance.Text(shopData.nameID) + "\n" + Table_UI.getInstance.Text(PopUpKey.Question);
 			_paymentPopup.transform.Find ("Images/Prev").GetComponentInChildren<UILabel> ().text = str;
 			_paymentPopup.transform.Find ("Images/After").gameObject.SetActive (false);
-			UIButton _enter = new UIButton ();
 			string[] param = { "PaymentBtn" };
-			_enter = _paymentPopup.transform.Find ("Images/Prev/Enter").GetComponentInChildren<UIButton> ();
+			UIButton _enter = _paymentPopup.transform.Find ("Images/Prev/Enter").GetComponentInChildren<UIButton> ();
 			_enter.onClick = Utillity.getEvent (this, param, _enter.gameObject);
 			
 			
@@ -134,7 +132,6 @@ public class UI_CoinshopPopUp : MonoBehaviour
         if (_isPurchase == true&& _payEnd==false)
         {
             _paymentPopup.transform.Find("Images/After").GetComponentInChildren<UILabel>().text = Table_UI.getInstance.Text(shopData.nameID) + Table_UI.getInstance.Text(PopUpKey.Complete);
-            UIButton _enter = new UIButton();
             string[] param2 = { "AdsEnd" };
             _paymentPopup.transform.Find("Images/After/Exit").GetComponentInChildren<UIButton>().onClick = Utillity.getEvent(this, param2);
             _paySuccess = true;

@@ -21,7 +21,7 @@ public class Utillity
         if (MainSystem.objFade == null)
         {
             GameObject objFade = Resources.Load("GamePrefabs/UI/Common/UI_Fade") as GameObject;
-            objFade = GameObject.Instantiate(objFade) as GameObject;
+            objFade = GameObject.Instantiate(objFade);
             objFade.transform.position = new Vector3(-1000, 0, 0);
 
             GameObject.DontDestroyOnLoad(objFade);
@@ -91,8 +91,7 @@ public class Utillity
     public static ArrayList LoadText(string fileName)
     {
         string sLine = "";
-        string sFilePath = "";
-        sFilePath = sFilePath + Application.persistentDataPath + "/" + fileName;
+        string sFilePath = Application.persistentDataPath + "/" + fileName;
         ArrayList KList = new ArrayList();
 
         if (File.Exists(sFilePath) == false)
@@ -511,10 +510,10 @@ public class Utillity
     {
         // The stat key groups dolls by hundreds: id 205 reports as ToyCnt_3. The old and new
         // totals are sent as strings.
-        Debug.Log("ToyCnt_" + ((id) / 100 + 1) + " = " + MainSystem.account.dollTotalCount[id]);
+        Debug.Log("ToyCnt_" + (id / 100 + 1) + " = " + MainSystem.account.dollTotalCount[id]);
 
         AndroidPluginManager.GetInstance().CallHttpConnection_update(AndroidPluginManager.GetInstance().UpdateMap(
-                "ToyCnt_" + ((id) / 100 + 1), MainSystem.account.dollTotalCount[id].ToString(), (MainSystem.account.dollTotalCount[id] + 1).ToString(),"1", "8", "", "", ""));
+                "ToyCnt_" + (id / 100 + 1), MainSystem.account.dollTotalCount[id].ToString(), (MainSystem.account.dollTotalCount[id] + 1).ToString(),"1", "8", "", "", ""));
 
         // Starts at 1 so the sum includes the doll won here; dollCount itself is not changed in
         // this method.
@@ -563,10 +562,10 @@ public class Utillity
     /// </summary>
     public static Rect getCamRect(Camera cam)
     {
-        Rect camPoint = (cam).rect;
+        Rect camPoint = cam.rect;
 
         float h = Screen.height * INI.WindowRatio;
-        float w = (float)Screen.width / INI.WindowRatio;
+        float w = Screen.width / INI.WindowRatio;
 
         Rect rect;
 
@@ -575,14 +574,14 @@ public class Utillity
         {
             // Taller screen: example with WindowRatio 0.5625 on 1080x2400. w = 1920, so a
             // full-height camera spans y 0.1 to 0.9.
-            rect = new Rect(camPoint.x, ((Screen.height - w) / 2 + w * camPoint.y) / (float)Screen.height,
-                           camPoint.width, (float)Screen.width / (float)Screen.height * (camPoint.height / INI.WindowRatio));
+            rect = new Rect(camPoint.x, ((Screen.height - w) / 2 + w * camPoint.y) / Screen.height,
+                           camPoint.width, (float)Screen.width / Screen.height * (camPoint.height / INI.WindowRatio));
         }
         else //가로가 더 긴기기
         {
             // Wider screen: the same centring is applied to x and width instead.
             rect = new Rect(((Screen.width - h) / 2 + h * camPoint.x) / Screen.width, camPoint.y,
-                            (float)Screen.height / (float)Screen.width * (camPoint.width * INI.WindowRatio), camPoint.height);
+                            (float)Screen.height / Screen.width * (camPoint.width * INI.WindowRatio), camPoint.height);
         }
 
         return rect;
