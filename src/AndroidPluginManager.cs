@@ -407,11 +407,11 @@ public class AndroidPluginManager : MonoBehaviour
 
 		Debug.Log("box[0] = " + listBox[0] + "/ box[1] = " + listBox[1]);
 
-		string[] recieveBox = listBox[0].Split(':');
+		string[] receiveBox = listBox[0].Split(':');
 
-		string[] value = recieveBox[1].Split('_');
+		string[] value = receiveBox[1].Split('_');
 
-		string reqcode = recieveBox[0];
+		string reqcode = receiveBox[0];
 		string itemid = value[0];
 		string itemcnt = value[1];
 

@@ -15,10 +15,10 @@ public class BackBtn : MonoBehaviour, IUIBasic
         {
             if (instance == null)
             {
-                GameObject secondStack = new GameObject();
-                secondStack.name = "BackBtn";
-                DontDestroyOnLoad(secondStack);
-                instance = secondStack.AddComponent<BackBtn>();
+                GameObject backBtnObj = new GameObject();
+                backBtnObj.name = "BackBtn";
+                DontDestroyOnLoad(backBtnObj);
+                instance = backBtnObj.AddComponent<BackBtn>();
             }
             return instance;
         }

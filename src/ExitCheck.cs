@@ -22,14 +22,14 @@ public class ExitCheck : MonoBehaviour
             {
                 // The name must be "<prefab>_<id>_<serial>"; a name without those numeric fields
                 // throws here.
-                string[] moduleID = other.gameObject.name.Split('_');
-                int ID = int.Parse(moduleID[1]);
-                int _CheckRoate = int.Parse(moduleID[2]);
+                string[] nameParts = other.gameObject.name.Split('_');
+                int ID = int.Parse(nameParts[1]);
+                int serial = int.Parse(nameParts[2]);
 
                 // The serial keeps a doll that re-enters the trigger from being counted twice.
-                if (!_dollNums.Contains(_CheckRoate))
+                if (!_dollNums.Contains(serial))
                 {
-                    _dollNums.Add(_CheckRoate);
+                    _dollNums.Add(serial);
                     Utillity.GetDoll(ID);
                     _getDoll.GetDoll(ID);
 

@@ -11,7 +11,7 @@ public class IABManager : MonoBehaviour, IStoreListener
     string               m_transid       = "";
     string               m_receipt       = "";
     string               m_productId     = "";
-    string               m_puchaseState  = "";
+    string               m_purchaseState = "";
     string               m_purchaseToken = "";
     string               m_developerPayload = "";
     string               m_signature        = "";
@@ -39,7 +39,7 @@ public class IABManager : MonoBehaviour, IStoreListener
     }
 
     [System.Serializable]
-    private class recieptData
+    private class receiptData
     {
         public string Store;
         public string TransactionID;
@@ -70,10 +70,10 @@ public class IABManager : MonoBehaviour, IStoreListener
     private IUnityChannelExtensions m_UnityChannelExtensions;
     public List<string> m_ListProductID;
 
-    public void OnInit(List<string> _prodect)
+    public void OnInit(List<string> _productIDs)
     {
         Debug.Log("OnInit");
-        m_ListProductID = _prodect;
+        m_ListProductID = _productIDs;
         InitializePurchasing();
         m_bInit = true;
     }
@@ -99,11 +99,11 @@ public class IABManager : MonoBehaviour, IStoreListener
                 storeController.products.WithID(m_ListProductID[i]);
             }
 
-            IAppleExtensions exetension = ep.GetExtension<IAppleExtensions>();
-            exetension.SetStorePromotionOrder(products);
+            IAppleExtensions extension = ep.GetExtension<IAppleExtensions>();
+            extension.SetStorePromotionOrder(products);
             for (int i = 0; i < m_ListProductID.Count; i++)
             {
-                exetension.SetStorePromotionVisibility(storeController.products.WithID(m_ListProductID[i]), AppleStorePromotionVisibility.Default);
+                extension.SetStorePromotionVisibility(storeController.products.WithID(m_ListProductID[i]), AppleStorePromotionVisibility.Default);
             }
         }
     }
@@ -133,7 +133,7 @@ public class IABManager : MonoBehaviour, IStoreListener
         UnityPurchasing.Initialize(this, builder);
     }
 
-    public void BuyProductID(string productId, System.Action<bool> _collBack)
+    public void BuyProductID(string productId, System.Action<bool> _callBack)
     {
         if (productId == "-")
         {
@@ -148,7 +148,7 @@ public class IABManager : MonoBehaviour, IStoreListener
 
         gameObject.transform.Find("Root").gameObject.SetActive(true);
 
-        m_pAction = _collBack;
+        m_pAction = _callBack;
         if (Application.platform == RuntimePlatform.WindowsEditor)
         {
             m_pAction(true);
@@ -223,19 +223,19 @@ public class IABManager : MonoBehaviour, IStoreListener
     {
         Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
 
-        foreach(string products in m_ListProductID)
+        foreach(string productID in m_ListProductID)
         {
-            Debug.Log(products);
-            if (String.Equals(args.purchasedProduct.definition.id, products, StringComparison.Ordinal))
+            Debug.Log(productID);
+            if (String.Equals(args.purchasedProduct.definition.id, productID, StringComparison.Ordinal))
             {
-                Debug.Log(products + "를 지급");
+                Debug.Log(productID + "를 지급");
                 if(m_pAction != null)
                 {
                     m_pAction(true);
                 }
                 else
                 {
-                    Utillity.SetIABItem(products);
+                    Utillity.SetIABItem(productID);
                 }
                 break;
             }

@@ -43,7 +43,7 @@ public class Manager_Game : MonoBehaviour
     private GameObject startWall;
 
     //Doll Num
-    private int[] soltDoll;
+    private int[] slotDoll;
     private int NextlevelDoll;
     private int dollSpawnIndex;
 
@@ -158,7 +158,7 @@ public class Manager_Game : MonoBehaviour
         MainSystem.dollCount = 0;
         int stageDollsCount = Table_Stage.getInstance.pDic[MainSystem.curStage].dollCount;
 
-        soltDoll = new int[stageDollsCount];
+        slotDoll = new int[stageDollsCount];
 
         // Each slot picks prefab 0 or 1 at random. Once the count of 1s reaches a fifth of the
         // stage total, the loop stops early and the remaining slots stay 0. For example, 20 dolls
@@ -168,13 +168,13 @@ public class Manager_Game : MonoBehaviour
             if (NextlevelDoll >= (stageDollsCount / 5))
             { //Infinite Loop 방지
 
-                soltDoll[i] = 0;
+                slotDoll[i] = 0;
                 break;
             }
 
-            soltDoll[i] = Random.Range(0, 2);
+            slotDoll[i] = Random.Range(0, 2);
 
-            if (soltDoll[i] == 1)
+            if (slotDoll[i] == 1)
                 NextlevelDoll++;
         }
 
@@ -270,18 +270,18 @@ public class Manager_Game : MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            int dir = 0;
+            int posIndex = 0;
             do
             {
-                dir = Random.Range(1, _dollPos.Length);
-            } while (checkDollPos[dir]);
-            checkDollPos[dir] = true;
+                posIndex = Random.Range(1, _dollPos.Length);
+            } while (checkDollPos[posIndex]);
+            checkDollPos[posIndex] = true;
 
-            // soltDoll picks index 0 or 1 in the prefab list, so the stage needs at least two doll
+            // slotDoll picks index 0 or 1 in the prefab list, so the stage needs at least two doll
             // IDs.
-            GameObject prefab = _dollprefabs[soltDoll[dollSpawnIndex]];
+            GameObject prefab = _dollprefabs[slotDoll[dollSpawnIndex]];
 
-            GameObject newDoll = Instantiate<GameObject>(prefab, _dollPos[dir].position, Quaternion.LookRotation(Random.insideUnitSphere), GameObject.Find("BG/Dolls").transform);
+            GameObject newDoll = Instantiate<GameObject>(prefab, _dollPos[posIndex].position, Quaternion.LookRotation(Random.insideUnitSphere), GameObject.Find("BG/Dolls").transform);
             // The name becomes "<prefab>_<serial>". ExitCheck parses the fields after splitting on
             // '_', so prefab names must keep that layout.
             newDoll.name = prefab.name + "_" + MainSystem.dollCount;
@@ -294,10 +294,10 @@ public class Manager_Game : MonoBehaviour
     public void DropItem()
     {
         // Index 0 is the parent transform, so random picks start at 1.
-        int dir = Random.Range(1, _dollPos.Length);
+        int posIndex = Random.Range(1, _dollPos.Length);
 
         Instantiate(Resources.Load(INI.p_GoldItem),
-            _dollPos[dir].position, 
+            _dollPos[posIndex].position, 
             Quaternion.LookRotation(Random.insideUnitSphere), 
             GameObject.Find("BG/Items").transform);
     }
@@ -307,8 +307,8 @@ public class Manager_Game : MonoBehaviour
         {
             // The bar is the fraction of time left. Skills add to _curTime, so the value can fall
             // below zero.
-            float timeLimit = INI.StageTimeLimit[MainSystem.curStage] - _curTime;
-            _timeAttack.value = timeLimit / INI.StageTimeLimit[MainSystem.curStage];
+            float timeLeft = INI.StageTimeLimit[MainSystem.curStage] - _curTime;
+            _timeAttack.value = timeLeft / INI.StageTimeLimit[MainSystem.curStage];
         }
 
         {

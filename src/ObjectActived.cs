@@ -43,16 +43,16 @@ public class ObjectActived : MonoBehaviour
                     tween.enabled = true;
                     tween.Play(isActive);
                 }
-                var tween_2 = gameObject.GetComponent <TweenScale>( );
-                if( tween_2 != null)
+                var tween_scale = gameObject.GetComponent <TweenScale>( );
+                if( tween_scale != null)
                 {
-                    tween_2.enabled = true;
-                    tween_2.Play(isActive);
+                    tween_scale.enabled = true;
+                    tween_scale.Play(isActive);
                 }
-                var tween_sequnce = gameObject.GetComponent<Sequence_Animated>();
-                if (tween_sequnce != null)
+                var tween_sequence = gameObject.GetComponent<Sequence_Animated>();
+                if (tween_sequence != null)
                 {
-                    tween_sequnce.enabled = true;
+                    tween_sequence.enabled = true;
                 }
 
                 if(gameObject.GetComponent<UITexture>( )!=null)

@@ -14,7 +14,7 @@ public class Sequence_Animated : MonoBehaviour
 	void Start()
 	{
 		//시작함과 동시에 시퀀스 작동.
-		ChangeSquence();
+		ChangeSequence();
 	}
 
 	void Update()
@@ -45,12 +45,12 @@ public class Sequence_Animated : MonoBehaviour
 					}
 				}
 
-				ChangeSquence();
+				ChangeSequence();
 			}
 		}
 	}
 
-	void ChangeSquence()
+	void ChangeSequence()
 	{
 		GetComponent<UITexture>().mainTexture = texList[count];
 		times = totalTime / texList.Count;

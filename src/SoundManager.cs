@@ -13,9 +13,9 @@ public class SoundManager : MonoBehaviour
         {
             if (instance == null)
             {
-                GameObject prefabs = Instantiate(Resources.Load("GamePrefabs/Manager_Sounds")) as GameObject;
-                instance = prefabs.GetComponent<SoundManager>();
-                DontDestroyOnLoad(prefabs);
+                GameObject soundObj = Instantiate(Resources.Load("GamePrefabs/Manager_Sounds")) as GameObject;
+                instance = soundObj.GetComponent<SoundManager>();
+                DontDestroyOnLoad(soundObj);
                 instance.Init();
             }
             return instance;

@@ -27,7 +27,7 @@ public class UIEffect
 		new Keyframe( 0.0f , 0.0f , 0 , 1 ) ,
 		new Keyframe( 0.7f , 1.2f , 1 , 1 ) ,
 		new Keyframe( 1.0f , 1.0f , 1 , 0 ) );
-	public void OpenScaling( GameObject obj , MonoBehaviour messagObj = null )
+	public void OpenScaling( GameObject obj , MonoBehaviour messageObj = null )
 	{
 		obj.transform.localScale = Vector3.zero;
 		
@@ -37,10 +37,10 @@ public class UIEffect
 		tweenScale.ignoreTimeScale = false;
 		tweenScale.animationCurve = openCurve;
 		
-		if( messagObj != null )
+		if( messageObj != null )
 		{
 			string[] mountEventMessage = {  "EndOpen" };
-			tweenScale.onFinished = Utillity.getEvent( messagObj , mountEventMessage , null );
+			tweenScale.onFinished = Utillity.getEvent( messageObj , mountEventMessage , null );
 		}
 	}
 	

@@ -107,7 +107,7 @@ public class UI_CoinshopPopUp : MonoBehaviour
                 _payEnd = false;
                 IABManager.getInstance.m_ItemID = shopData.myID;
 
-                IABManager.getInstance.BuyProductID(productID, CallBackAIB);
+                IABManager.getInstance.BuyProductID(productID, CallBackIAB);
                 selectID = -1;
                 break;	
             }
@@ -121,7 +121,7 @@ public class UI_CoinshopPopUp : MonoBehaviour
 		}
 	}
 	
-    void CallBackAIB(bool _isPurchase)
+    void CallBackIAB(bool _isPurchase)
     {
 
         IABManager.getInstance.transform.Find("Root").gameObject.SetActive(false);

@@ -43,9 +43,9 @@ public class UI_Result : MonoBehaviour
         if(MainSystem.stageOpen && MainSystem.openNotice == false)
         {
             MainSystem.openNotice = true;
-            GameObject prefabs = Instantiate(Resources.Load(INI.p_OpenNotice)) as GameObject;
-            UIEffect.getInstance.OpenScaling(prefabs.transform.Find("Images").gameObject, null);
-            prefabs.GetComponentInChildren<UILabel>().text = Table_UI.getInstance.Text(600 + MainSystem.curStage);
+            GameObject notice = Instantiate(Resources.Load(INI.p_OpenNotice)) as GameObject;
+            UIEffect.getInstance.OpenScaling(notice.transform.Find("Images").gameObject, null);
+            notice.GetComponentInChildren<UILabel>().text = Table_UI.getInstance.Text(600 + MainSystem.curStage);
             SoundManager.getInstance.PlayFx(14);
         }
         Manager_Game.getInstance._resultPopup = false;

@@ -16,7 +16,7 @@ public class Utillity
     /// it to a Destroy component with time 1.0f and clears MainSystem.objFade, so the next fade-in
     /// loads a fresh overlay.
     /// </summary>
-    public static void ScreenFade(bool _forwead)
+    public static void ScreenFade(bool _forward)
     {
         if (MainSystem.objFade == null)
         {
@@ -28,9 +28,9 @@ public class Utillity
             MainSystem.objFade = objFade;
         }
 
-		MainSystem.objFade.GetComponent<TweenAlpha> ().Play (_forwead);
+		MainSystem.objFade.GetComponent<TweenAlpha> ().Play (_forward);
 
-        if (_forwead == false)
+        if (_forward == false)
         {
 			MainSystem.objFade.AddComponent<Destroy>().time = 1.0f;
 
