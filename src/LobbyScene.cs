@@ -86,12 +86,12 @@ public class LobbyScene : MonoBehaviour
 		_selectUI = _selectObj.transform.Find("GameTab/Windows/Stages/SelectImg").gameObject;
 		// The language id is cast to the INI.Language enum so its name forms the title sprite
 		// suffix; ids above 4 fall back to the English title.
-		string text = "UI_IMG_TITLE_" + (INI.Language)MainSystem.myLanguage;
+		string titleSprite = "UI_IMG_TITLE_" + (INI.Language)MainSystem.myLanguage;
 		if (MainSystem.myLanguage > 4)
 		{
-			text = "UI_IMG_TITLE_EN";
+			titleSprite = "UI_IMG_TITLE_EN";
 		}
-		GameObject.Find("UI Root/bg/Title").GetComponent<UISprite>().spriteName = text;
+		GameObject.Find("UI Root/bg/Title").GetComponent<UISprite>().spriteName = titleSprite;
 		GameObject startButton = GameObject.Find("StartBtn");
 		startButton.GetComponent<UIButton>().onClick = Utillity.getEvent(this, new string[1]
 		{
@@ -344,27 +344,27 @@ public class LobbyScene : MonoBehaviour
 	/// The stage index comes from the "Stage_&lt;n&gt;" object name set in Start; a name without an
 	/// underscore throws here.
 	/// </summary>
-	public void SelectStage(GameObject grade)
+	public void SelectStage(GameObject stageBtn)
 	{
-		int num = int.Parse(grade.name.Split('_')[1]);
+		int stage = int.Parse(stageBtn.name.Split('_')[1]);
 		// Locked stages, or any choice made while a scene is loading, only play the reject sound
 		// and leave the selection as it was.
-		if (num <= MainSystem.account.curOpen && !SceneLoad.getInstance.isLoading())
+		if (stage <= MainSystem.account.curOpen && !SceneLoad.getInstance.isLoading())
 		{
-			MainSystem.curStage = num;
+			MainSystem.curStage = stage;
 			UnityEngine.Debug.Log("MainSystem.gameGrade : " + MainSystem.curStage);
 			for (int i = 0; i < INI.Stage_Count; i++)
 			{
-				if (i != num)
+				if (i != stage)
 				{
 					_stageSelect[i].transform.Find("Start").gameObject.SetActive(false);
 				}
 			}
-			_stageSelect[num].transform.Find("Start").gameObject.SetActive(true);
-			_selectUI.transform.position = _stageSelect[num].transform.position;
-			UnityEngine.Debug.Log("stage num : " + num);
-			UnityEngine.Debug.Log("stage ex : " + Table_UI.getInstance.Text(Table_Stage.getInstance.pDic[num].myName));
-			_stageName.text = Table_UI.getInstance.Text(Table_Stage.getInstance.pDic[num].myName);
+			_stageSelect[stage].transform.Find("Start").gameObject.SetActive(true);
+			_selectUI.transform.position = _stageSelect[stage].transform.position;
+			UnityEngine.Debug.Log("stage num : " + stage);
+			UnityEngine.Debug.Log("stage ex : " + Table_UI.getInstance.Text(Table_Stage.getInstance.pDic[stage].myName));
+			_stageName.text = Table_UI.getInstance.Text(Table_Stage.getInstance.pDic[stage].myName);
 			SoundManager.getInstance.PlayFx(7);
 		}
 		else
@@ -393,20 +393,20 @@ public class LobbyScene : MonoBehaviour
 
 	/// <summary>
 	/// Dispatches on the clicked object's name; names not listed do nothing. Only the cases that
-	/// set text open a popup from Resources.
+	/// set prefabPath open a popup from Resources.
 	/// </summary>
 	public void CreatePopup(GameObject obj)
 	{
 		MonoBehaviour mono = null;
-		string text = null;
+		string prefabPath = null;
 		switch (obj.name)
 		{
 		case "Info":
-			text = INI.p_InfoUI;
+			prefabPath = INI.p_InfoUI;
 			SoundManager.getInstance.PlayFx(6);
 			break;
 		case "Option":
-			text = INI.p_Option;
+			prefabPath = INI.p_Option;
 			SoundManager.getInstance.PlayFx(2);
 			break;
 		case "Facebook":
@@ -416,7 +416,7 @@ public class LobbyScene : MonoBehaviour
 			Application.OpenURL("http://www.publisher.example/");
 			break;
 		case "TransMedal":
-			text = INI.p_transMedal;
+			prefabPath = INI.p_transMedal;
 			SoundManager.getInstance.PlayFx(6);
 			break;
 		case "TransPoint":
@@ -424,7 +424,7 @@ public class LobbyScene : MonoBehaviour
 			SoundManager.getInstance.PlayFx(6);
 			break;
 		case "CoinShop":
-			text = INI.p_CoinShop;
+			prefabPath = INI.p_CoinShop;
 			SoundManager.getInstance.PlayFx(6);
 			break;
 		case "synthEvent":
@@ -468,21 +468,21 @@ public class LobbyScene : MonoBehaviour
 			AndroidPluginManager.GetInstance().Func_Medal();
 			break;
 		}
-		if (text != null)
+		if (prefabPath != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(text)) as GameObject;
+			GameObject popup = UnityEngine.Object.Instantiate(Resources.Load(prefabPath)) as GameObject;
 			if (obj.name == "Option")
 			{
-				mono = gameObject.GetComponent<UI_Option>();
+				mono = popup.GetComponent<UI_Option>();
 			}
-			UIEffect.getInstance.OpenScaling(gameObject.transform.Find("Images").gameObject, mono);
+			UIEffect.getInstance.OpenScaling(popup.transform.Find("Images").gameObject, mono);
 		}
 	}
 
 	public void SelectTab(GameObject obj)
 	{
 		_curTab = obj.name;
-		int num = 0;
+		int tabIndex = 0;
 		for (int i = 0; i < _tabs.Length; i++)
 		{
 			if (_tabs[i].name != _curTab)
@@ -494,16 +494,16 @@ public class LobbyScene : MonoBehaviour
 			{
 				_tabs[i].transform.Find("Windows").gameObject.SetActive(true);
 				_tabs[i].GetComponent<UISprite>().depth = 10;
-				num = i;
+				tabIndex = i;
 			}
 		}
 		// The room tab refreshes its counts each time it is shown, since the counts can change
 		// while the lobby stays open.
-		if (num == 1)
+		if (tabIndex == 1)
 		{
 			setRoomDollUI();
 		}
-		_bgUI.spriteName = tabBgName[num];
+		_bgUI.spriteName = tabBgName[tabIndex];
 		SoundManager.getInstance.PlayFx(3);
 	}
 
@@ -554,14 +554,14 @@ public class LobbyScene : MonoBehaviour
 	/// </summary>
 	public void PresentDoll(GameObject obj)
 	{
-		int num = int.Parse(obj.name.Split('_')[1]);
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(INI.p_present)) as GameObject;
-		gameObject.GetComponentInChildren<UILabel>().text = Table_UI.getInstance.Text(PopUpKey.Title_Gift);
-		UISprite componentInChildren = obj.transform.Find("Img_Event").GetComponentInChildren<UISprite>();
-		componentInChildren.spriteName = "UI_ICON_CHECK_H72";
-		componentInChildren.MakePixelPerfect();
-		componentInChildren.GetComponent<BoxCollider>().enabled = true;
-		Utillity.PresentDoll(num);
+		int dollId = int.Parse(obj.name.Split('_')[1]);
+		GameObject popup = UnityEngine.Object.Instantiate(Resources.Load(INI.p_present)) as GameObject;
+		popup.GetComponentInChildren<UILabel>().text = Table_UI.getInstance.Text(PopUpKey.Title_Gift);
+		UISprite checkIcon = obj.transform.Find("Img_Event").GetComponentInChildren<UISprite>();
+		checkIcon.spriteName = "UI_ICON_CHECK_H72";
+		checkIcon.MakePixelPerfect();
+		checkIcon.GetComponent<BoxCollider>().enabled = true;
+		Utillity.PresentDoll(dollId);
 	}
 
 	/// <summary>
@@ -569,10 +569,10 @@ public class LobbyScene : MonoBehaviour
 	/// </summary>
 	public void setRoomDollUI()
 	{
-		foreach (GameObject value in _roomDollUI.Values)
+		foreach (GameObject roomDoll in _roomDollUI.Values)
 		{
-			int num = int.Parse(value.name.Split('_')[1]);
-			value.GetComponentInChildren<UILabel>().text = MainSystem.account.dollCount[num].ToString();
+			int dollId = int.Parse(roomDoll.name.Split('_')[1]);
+			roomDoll.GetComponentInChildren<UILabel>().text = MainSystem.account.dollCount[dollId].ToString();
 			medalCount.ShowMedalCount();
 		}
 	}
@@ -679,26 +679,26 @@ public class LobbyScene : MonoBehaviour
 		UnityEngine.Debug.Log("tips = " + _tips);
 		// Expects a flat object like {"1001":1,"1003":0}: the outer braces are cut off, then
 		// entries split on commas and key from value on colons.
-		string text = _tips.Substring(1, _tips.Length - 2);
-		UnityEngine.Debug.Log("sp1 = " + text);
-		string[] array = text.Split(',');
-		for (int i = 0; i < array.Length; i++)
+		string body = _tips.Substring(1, _tips.Length - 2);
+		UnityEngine.Debug.Log("sp1 = " + body);
+		string[] entries = body.Split(',');
+		for (int i = 0; i < entries.Length; i++)
 		{
-			string[] array3 = array[i].Split(':');
+			string[] pair = entries[i].Split(':');
 			// A value of "0" turns the matching hint icon off; any other value turns it on. Keys
 			// keep their quotes, and unknown keys are skipped.
-			if (array3[1] == "0")
+			if (pair[1] == "0")
 			{
-				string text2 = array3[0];
-				if (text2 != null)
+				string offKey = pair[0];
+				if (offKey != null)
 				{
-					if (!(text2 == "\"1001\""))
+					if (!(offKey == "\"1001\""))
 					{
-						if (!(text2 == "\"1003\""))
+						if (!(offKey == "\"1003\""))
 						{
-							if (!(text2 == "\"1004\""))
+							if (!(offKey == "\"1004\""))
 							{
-								if (!(text2 == "\"1005\""))
+								if (!(offKey == "\"1005\""))
 								{
 									continue;
 								}
@@ -725,16 +725,16 @@ public class LobbyScene : MonoBehaviour
 				}
 				continue;
 			}
-			string text3 = array3[0];
-			if (text3 != null)
+			string onKey = pair[0];
+			if (onKey != null)
 			{
-				if (!(text3 == "\"1001\""))
+				if (!(onKey == "\"1001\""))
 				{
-					if (!(text3 == "\"1003\""))
+					if (!(onKey == "\"1003\""))
 					{
-						if (!(text3 == "\"1004\""))
+						if (!(onKey == "\"1004\""))
 						{
-							if (!(text3 == "\"1005\""))
+							if (!(onKey == "\"1005\""))
 							{
 								continue;
 							}

@@ -5,17 +5,17 @@ public class UI_NoCoinPopup : MonoBehaviour
 {
 	private void Start()
 	{
-		string[] array = new string[]
+		string[] methods = new string[]
 		{
 			"Close"
 		};
 		// Buttons invoke methods by name, so renaming Close or CreatePopup breaks them silently.
-		transform.Find("_Images/Exit").GetComponent<UIButton>().onClick = Utillity.getEvent(this, array, null);
-		array = new string[]
+		transform.Find("_Images/Exit").GetComponent<UIButton>().onClick = Utillity.getEvent(this, methods, null);
+		methods = new string[]
 		{
 			"CreatePopup"
 		};
-		transform.Find("_Images/AdsStart/Ads").GetComponent<UIButton>().onClick = Utillity.getEvent(this, array, null);
+		transform.Find("_Images/AdsStart/Ads").GetComponent<UIButton>().onClick = Utillity.getEvent(this, methods, null);
 	}
 
 	public void CreatePopup()

@@ -22,19 +22,19 @@ public class UI_ToggleHandler : MonoBehaviour {
 
     public void OnChangeToggle()
     {
-        UIToggle value =UIToggle.current;
+        UIToggle toggle =UIToggle.current;
 
-        if (value.value == false)
+        if (toggle.value == false)
         {
             return;
         }
 
 
-        dollRemain = value.gameObject.transform.Find("Label").GetComponent<UILabel>().text;
+        dollRemain = toggle.gameObject.transform.Find("Label").GetComponent<UILabel>().text;
 
 
         _sprite = GameObject.Find("ShowDolls").transform.Find("DollImg").GetComponent<UISprite>();
-        _sprite.spriteName = value.transform.Find("Doll").GetComponent<UISprite>().spriteName;
+        _sprite.spriteName = toggle.transform.Find("Doll").GetComponent<UISprite>().spriteName;
 
 
         string[] dollInfo = _sprite.spriteName.Split('_')[2].Split('V');
