@@ -415,23 +415,23 @@ public class Utillity
 
         string row = "";
 
-        row = row + "Option_Language," + MainSystem.myLanguage.ToString();
+        row = row + INI.s_Language + "," + MainSystem.myLanguage.ToString();
         kList.Add(row);
         row = "";
         
-        row = row + "Option_BGM," + MainSystem.bgmOn.ToString();
+        row = row + INI.s_BGM + "," + MainSystem.bgmOn.ToString();
         kList.Add(row);
         row = "";
 
-        row = row + "Option_BGMValue," + SoundManager.getInstance.getVolume("BGM").ToString();
+        row = row + INI.s_BGMValue + "," + SoundManager.getInstance.getVolume("BGM").ToString();
         kList.Add(row);
         row = "";
 
-        row = row + "Option_Fx," + MainSystem.fxOn.ToString();
+        row = row + INI.s_Fx + "," + MainSystem.fxOn.ToString();
         kList.Add(row);
         row = "";
 
-        row = row + "Option_FxValue," + SoundManager.getInstance.getVolume("Fx").ToString();
+        row = row + INI.s_FxValue + "," + SoundManager.getInstance.getVolume("Fx").ToString();
         kList.Add(row);
         row = "";		
 
